@@ -108,11 +108,11 @@ namespace CYLETOR.Ants.App.Helper
         /// <summary>
         /// 解压文件
         /// </summary>
-        /// <param name="dataToDecompress"> 基于 Unicode 字符集的字符串 </param>
+        /// <param name="dataToDecompress"> 压缩后的 Base64 字符串 </param>
         /// <returns>基于 Unicode 字符集的字符数组</returns>
         public static byte[] DecompressToBytes(string dataToDecompress) 
         {
-            byte[] compressedBytes = Encoding.Unicode.GetBytes(dataToDecompress);
+            byte[] compressedBytes = Convert.FromBase64String(dataToDecompress);
             return DecompressToBytes(compressedBytes);
         }
 
@@ -124,18 +124,18 @@ namespace CYLETOR.Ants.App.Helper
         public static string DecompressToString(byte[] dataToDecompress) 
         {
             byte[] outputBytes = DecompressToBytes(dataToDecompress);
-            return Convert.ToBase64String(outputBytes);
+            return Encoding.Unicode.GetString(outputBytes);
         }
 
         /// <summary>
         /// 解压文件
         /// </summary>
-        /// <param name="dataToDecompress"> 基于 Unicode 字符集的字符串 </param>
+        /// <param name="dataToDecompress"> 压缩后的 Base64 字符串 </param>
         /// <returns></returns>
         public static string DecompressToString(string dataToDecompress) 
         {
             byte[] outputBytes = DecompressToBytes(dataToDecompress);
-            return Convert.ToBase64String(outputBytes);
+            return Encoding.Unicode.GetString(outputBytes);
         }
         #endregion
 
