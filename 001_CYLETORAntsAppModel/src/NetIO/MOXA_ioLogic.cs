@@ -297,12 +297,12 @@ namespace CYLETOR.Ants.App.Model.NetIO
             if (iRet == (int)MXIO_ERROR.MXIO_OK)
             {
                 // Bit j of the read value is channel j: a value of 0x05 marks channels 0 and 2
-                // Open and the other six Closed. A port number outside 0 to 7 throws
+                // On and the other six Off. A port number outside 0 to 7 throws
                 // IndexOutOfRangeException when its state is looked up.
                 PortStatus[] portInfo = new PortStatus[bStartPort];
                 CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Reads Get Ch{0}~ch{1} DO Direction DO Mode value success.", bPortCount, bPortCount + bStartPort - 1);
                 for (int i = 0, j = 0; i < bStartPort; i++, j++)
-                    portInfo[i + bPortCount] = (((dwValue[0] & (0x01 << j)) == 0) ? PortStatus.Closed : PortStatus.Open);
+                    portInfo[i + bPortCount] = (((dwValue[0] & (0x01 << j)) == 0) ? PortStatus.Off : PortStatus.On);
                 foreach (Port p in ports)
                     p.Staus = portInfo[p.Number];
             }
