@@ -417,6 +417,7 @@ namespace CYLETOR.Ants.App.Model.NetIO
                     return null;
                 }
             }
+            receiveData = null;
             if (WinSockHelper.Send(buffer, ref socket))
             {
                 if (ReceiveData())
@@ -433,7 +434,6 @@ namespace CYLETOR.Ants.App.Model.NetIO
         /// </summary>
         private bool ReceiveData()
         {
-            receiveData = null;
             waitReceive.WaitOne((int)Timeout);
             waitReceive.Reset();
             if (receiveData != null)
