@@ -368,7 +368,7 @@ namespace CYLETOR.Ants.App.Model
                 // put on args.
                 args.ThrowException = false;
 
-                clientChannel[channelKey].EventHandler(scope, args);
+                clientChannel[channelKey].EventHandler.BeginInvoke(scope, args, EndAsync, null);
             }
             else
             {
@@ -410,7 +410,8 @@ namespace CYLETOR.Ants.App.Model
         public static void CallbackSync(string clientKey, string channelKey, object scope, ChannelInvokeEventArgs args)
         {
             // Performs the same lookup, argument stamping and handler invocation as Callback, with
-            // the same logging for an unknown client or channel.
+            // the same logging for an unknown client or channel, but runs the handler on the
+            // calling thread instead of through BeginInvoke and EndAsync.
             ChannelsManagement clientChannel = Get(clientKey);
             if (clientChannel == null)
             {

@@ -70,8 +70,25 @@ namespace CYLETOR.Ants.App.Tests.Helper
             Assert.False(WinSockHelper.Send(new byte[] { 1 }, ref unconnected));
         }
 
+        /// <summary>
+        /// Runs in its own application domain: once ASP.NET's runtime has started in a domain,
+        /// Mono's WCF no longer reads client endpoints from the test's App.config.
+        /// </summary>
         [Fact]
         public void JsHelperRegistersScriptsAndWritesToTheResponse()
+        {
+            AppDomain domain = AppDomain.CreateDomain("page", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(RegisterScriptsAndWriteToTheResponse);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void RegisterScriptsAndWriteToTheResponse()
         {
             var page = new Page();
             JsHelper.JsAlertMsg(page, "saved");

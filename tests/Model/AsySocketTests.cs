@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -65,8 +66,7 @@ namespace CYLETOR.Ants.App.Tests.Model
             Assert.Equal("client got welcome", Take(texts));
 
             client.Close("done");
-            Assert.Equal("client", Take(closed));
-            Assert.Equal("accepted " + peer.ID, Take(closed));
+            Assert.Equal(new[] { "accepted " + peer.ID, "client" }, new[] { Take(closed), Take(closed) }.OrderBy(id => id));
             server.Close("stop");
         }
     }
