@@ -177,6 +177,7 @@ namespace CYLETOR.Ants.App.Tests.Model
 
                 ServiceChannel.CallbackSync("PC-01", "alarm", null, Call("sync", 1));
                 Assert.Contains("sync 1", receiver.Calls);
+                Assert.True(receiver.Called.WaitOne(0));
                 ServiceChannel.Callback("PC-01", "device", null, Call("async", 2));
                 Assert.True(receiver.Called.WaitOne(5000));
                 lock (receiver.Calls) Assert.Contains("async 2", receiver.Calls);
