@@ -56,7 +56,7 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             //不强制重建的情况
             InitReceiverList();
-            if (!forceNew)
+            if (forceNew)
             {
                 receiverList.Clear();
             }

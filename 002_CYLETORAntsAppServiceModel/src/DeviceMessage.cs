@@ -132,7 +132,7 @@ namespace CYLETOR.Ants.App.Service.Model
         public void InitReceiverList(bool forceNew)
         {
             InitReceiverList();
-            if (!forceNew)
+            if (forceNew)
             {
                 receiverList.Clear();
             }

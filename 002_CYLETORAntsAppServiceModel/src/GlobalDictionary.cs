@@ -2357,11 +2357,11 @@ namespace CYLETOR.Ants.App.Service.Model
         
         private delegate bool GetSequenceDataDelegate(GlobalDataItemType itemType, ref DataSet ds);
 
-        private static GetSequenceDataDelegate[] GetSequenceDataMethods = null;
+        private GetSequenceDataDelegate[] GetSequenceDataMethods = null;
 
         private delegate bool FillSequenceDataDelegate(GlobalDataItemType itemType, DataSet ds);
 
-        private static FillSequenceDataDelegate[] FillSequenceDataMethods = null;
+        private FillSequenceDataDelegate[] FillSequenceDataMethods = null;
 
         public GlobalDataItemType CurrentDataItemType
         {

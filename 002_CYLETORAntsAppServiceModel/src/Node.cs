@@ -116,8 +116,8 @@ namespace CYLETOR.Ants.App.Service.Model
             var deviceStatusList = new List<DeviceStatus>();
 
             //正常与异常，只能同存1个
-            var normal = !(status & DeviceStatus.Normal).Equals(0);
-            var abnormal = !(status & DeviceStatus.Abnormal).Equals(0);
+            var normal = (status & DeviceStatus.Normal) != 0;
+            var abnormal = (status & DeviceStatus.Abnormal) != 0;
             // The if/else-if applies at most one of Abnormal and Normal per call, and the abnormal
             // branch wins when both tests hold.
             if (abnormal)
@@ -139,8 +139,8 @@ namespace CYLETOR.Ants.App.Service.Model
 
 
             //启用与禁用，只能同存1个
-            var enable = !(status & DeviceStatus.Enable).Equals(0);
-            var disable = !(status & DeviceStatus.Disable).Equals(0);
+            var enable = (status & DeviceStatus.Enable) != 0;
+            var disable = (status & DeviceStatus.Disable) != 0;
             // Same pairing for Disable and Enable: the disable branch wins, so one call never
             // applies both.
             if (disable)
@@ -161,7 +161,7 @@ namespace CYLETOR.Ants.App.Service.Model
             }
 
             //未知的优先级最低，因为一旦有状态时，未知状态会自动删除
-            var unknow = !(status & DeviceStatus.Unknown).Equals(0);
+            var unknow = (status & DeviceStatus.Unknown) != 0;
             // Unknown is only considered when neither the abnormal nor the disable test held, so
             // it is never added in the same call as either of them.
             if (!(abnormal || disable) && unknow)
@@ -184,11 +184,11 @@ namespace CYLETOR.Ants.App.Service.Model
         public void CancelDeviceStatus(DeviceStatus status)
         {
             //检查UnKnown的优先级最高，但通常不可撤消
-            var unknow = !(status & DeviceStatus.Unknown).Equals(0);
-            var normal = !(status & DeviceStatus.Normal).Equals(0);
-            var abnormal = !(status & DeviceStatus.Abnormal).Equals(0);
-            var enable = !(status & DeviceStatus.Enable).Equals(0);
-            var disable = !(status & DeviceStatus.Disable).Equals(0);
+            var unknow = (status & DeviceStatus.Unknown) != 0;
+            var normal = (status & DeviceStatus.Normal) != 0;
+            var abnormal = (status & DeviceStatus.Abnormal) != 0;
+            var enable = (status & DeviceStatus.Enable) != 0;
+            var disable = (status & DeviceStatus.Disable) != 0;
 
             //先撤消低级，再撤消高级
             if (abnormal)
@@ -252,16 +252,16 @@ namespace CYLETOR.Ants.App.Service.Model
         public static bool IsInStatus(DeviceStatus totalStatus, DeviceStatus checkedStatus)
         {
             //检查UnKnown的优先级最高
-            var unknow = !(checkedStatus & DeviceStatus.Unknown).Equals(0);
+            var unknow = (checkedStatus & DeviceStatus.Unknown) != 0;
             // Each selected flag is tested against totalStatus with DeviceStatusHelper.InStatus,
             // in the order Unknown, Normal, Abnormal, Enable, Disable. After the first test that
             // returns false, the guard !(hasCheck && result == false) skips every later test. The
             // answer is therefore true only when every selected test passes, and false when none
             // is selected.
-            var normal = !(checkedStatus & DeviceStatus.Normal).Equals(0);
-            var abnormal = !(checkedStatus & DeviceStatus.Abnormal).Equals(0);
-            var enable = !(checkedStatus & DeviceStatus.Enable).Equals(0);
-            var disable = !(checkedStatus & DeviceStatus.Disable).Equals(0);
+            var normal = (checkedStatus & DeviceStatus.Normal) != 0;
+            var abnormal = (checkedStatus & DeviceStatus.Abnormal) != 0;
+            var enable = (checkedStatus & DeviceStatus.Enable) != 0;
+            var disable = (checkedStatus & DeviceStatus.Disable) != 0;
             var result = false;
             var hasCheck = false;//是否已经检查一种状态
             if (unknow)
@@ -337,11 +337,11 @@ namespace CYLETOR.Ants.App.Service.Model
             else
             {
                 //检查UnKnown的优先级最高
-                var unknow = !(checkedStatus & DeviceStatus.Unknown).Equals(0);
-                var normal = !(checkedStatus & DeviceStatus.Normal).Equals(0);
-                var abnormal = !(checkedStatus & DeviceStatus.Abnormal).Equals(0);
-                var enable = !(checkedStatus & DeviceStatus.Enable).Equals(0);
-                var disable = !(checkedStatus & DeviceStatus.Disable).Equals(0);
+                var unknow = (checkedStatus & DeviceStatus.Unknown) != 0;
+                var normal = (checkedStatus & DeviceStatus.Normal) != 0;
+                var abnormal = (checkedStatus & DeviceStatus.Abnormal) != 0;
+                var enable = (checkedStatus & DeviceStatus.Enable) != 0;
+                var disable = (checkedStatus & DeviceStatus.Disable) != 0;
                 // Starts false, so a checkedStatus that selects none of the five flags returns
                 // false here too.
                 var result = false;
