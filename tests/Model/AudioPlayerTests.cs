@@ -63,7 +63,7 @@ namespace CYLETOR.Ants.App.Tests.Model
         IAudioPlayer CreatePlayer()
         {
             string devices = WriteFile("devices.xml",
-                "<Devices><Device name=\"Gate\" ip=\"127.0.0.21\"/><Device name=\"Yard\" ip=\"127.0.0.22\"/></Devices>");
+                "<Devices><Device name=\"Gate\" ip=\"127.0.0.21\"/><Device name=\"Yard\" ip=\"192.168.100.101\"/></Devices>");
             string speakers = WriteFile("speakers.xml",
                 "<Speakers><Speaker ip=\"127.0.0.21\"><PowerSwitch type=\"ICPCON\" ip=\"127.0.0.33\" io=\"" + SwitchIO + "\"/></Speaker></Speakers>");
             IAudioPlayer player = AudioPlayerFactory.GetPlayer("Verint", "2\n" + devices + "\n" + speakers);
@@ -133,12 +133,12 @@ namespace CYLETOR.Ants.App.Tests.Model
                 Assert.False(player.AddSpeaker(new Loudspeaker { IPAddr = IPAddress.Parse("127.0.0.29") }));
                 Assert.False(player.PlayRecord(wav, TimeSpan.Zero, false, true));
 
-                Assert.True(player.AddSpeaker(new Loudspeaker { IPAddr = IPAddress.Parse("127.0.0.22") }));
+                Assert.True(player.AddSpeaker(new Loudspeaker { IPAddr = IPAddress.Parse("192.168.100.101") }));
                 bool switchedOn;
                 Assert.True(PlayWatchingSwitch(player, wav, out switchedOn));
                 Assert.False(switchedOn);
 
-                Assert.True(player.RemoveSpeaker(IPAddress.Parse("127.0.0.22")));
+                Assert.True(player.RemoveSpeaker(IPAddress.Parse("192.168.100.101")));
                 Assert.False(player.PlayRecord(wav, TimeSpan.Zero, false, true));
 
                 Assert.True(player.AddAllSpeaker());

@@ -175,11 +175,11 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
                 }
 
                 char[] temp1 = new char[99];
-                char[] temp2 = new char[15];
+                char[] temp2 = new char[16];
                 string ip, name; int fristWrongCharLoc=0;
                 for (int i = 0; i < hasDeviceCount; i++)
                 {
-                    VerintSDK.VAPA_GetDeviceInfo(szAllAudioPlayers[i], temp1, 99, temp2, 15);
+                    VerintSDK.VAPA_GetDeviceInfo(szAllAudioPlayers[i], temp1, 99, temp2, 16);
                     name = new string(temp1);
                     fristWrongCharLoc = name.IndexOf('\0');                    
                     name = name.Substring(0, fristWrongCharLoc);
