@@ -111,7 +111,14 @@ namespace CYLETOR.Ants.App.Model
 
         private void BeginReceive()
         {
-            var state = new StateObject { workSocket = socket };
+            Receive(new StateObject { workSocket = socket });
+        }
+
+        /// <summary>
+        /// 用同一个StateObject（及其缓冲区）继续接收
+        /// </summary>
+        private void Receive(StateObject state)
+        {
             try
             {
                 socket.BeginReceive(state.buffer, 0, StateObject.BufferSize, SocketFlags.None, ReceiveCallback, state);
@@ -144,14 +151,7 @@ namespace CYLETOR.Ants.App.Model
             Array.Copy(state.buffer, data, read);
             if (OnStreamDataAccept != null) OnStreamDataAccept(ID, data);
             if (OnStringDataAccept != null) OnStringDataAccept(ID, Encoding.UTF8.GetString(data));
-            try
-            {
-                state.workSocket.BeginReceive(state.buffer, 0, StateObject.BufferSize, SocketFlags.None, ReceiveCallback, state);
-            }
-            catch (Exception ex)
-            {
-                Close(ex.Message);
-            }
+            Receive(state);
         }
 
         private void SendCallback(IAsyncResult ar)
