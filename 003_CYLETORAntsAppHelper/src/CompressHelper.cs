@@ -102,6 +102,7 @@ namespace CYLETOR.Ants.App.Helper
             }
             finally 
             {
+                if (gzip != null) gzip.Dispose();
             }
         }
 

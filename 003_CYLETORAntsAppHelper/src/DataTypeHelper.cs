@@ -59,11 +59,11 @@ namespace CYLETOR.Ants.App.Helper {
 
             Type type = typeof(T);
 
-            if (t is Enum) {
+            if (t is Enum && type.IsEnum) {
                 return (T)Enum.Parse(type, t.ToString());
             }
 
-            return StringToObject<T>(t.ToString(), default(T));
+            return StringToObject<T>(t is Enum && type != typeof(string) ? ((Enum)t).ToString("D") : t.ToString(), default(T));
         }
 
         /// <summary>
@@ -80,11 +80,11 @@ namespace CYLETOR.Ants.App.Helper {
 
             Type type = typeof(T);
 
-            if (value is Enum) {
+            if (value is Enum && type.IsEnum) {
                 return (T)Enum.Parse(type, value.ToString());
             }
 
-            return StringToObject<T>(value.ToString(), defaultValue);
+            return StringToObject<T>(value is Enum && type != typeof(string) ? ((Enum)value).ToString("D") : value.ToString(), defaultValue);
         }
 
         #region 序列化方法 DataSetSurrogate

@@ -156,7 +156,7 @@ namespace CYLETOR.Ants.App.Helper
                 }
                 else
                 {
-                    Debug.WriteLine(message, DebugType.LocalException.ToString());
+                    Debug.WriteLine(exLoggerError.Message, DebugType.LocalException.ToString());
                 }
             }
         }
@@ -281,7 +281,7 @@ namespace CYLETOR.Ants.App.Helper
                 }
                 else
                 {
-                    Debug.WriteLine(exLoggerError.Message, DebugType.DebugTrack.ToString());
+                    Debug.WriteLine(exLoggerError.Message, DebugType.RemoteException.ToString());
                 }
             }
 

@@ -6,8 +6,6 @@ using System.Web.UI;
 namespace CYLETOR.Ants.App.Helper {
     public class JsHelper {
         private static void ExecuteJs(Page p, String str_js, String str_key) {
-            str_js = str_js.Replace("\\", "\\\\");
-
             StringBuilder str = new StringBuilder();
 
             str.Append("<script language='javascript'>");
@@ -15,14 +13,14 @@ namespace CYLETOR.Ants.App.Helper {
             str.Append("</script>");
 
             if (str_key.Trim() == "") {
-                p.ClientScript.RegisterStartupScript(p.GetType(), "p_js" + str_js.Length, str.ToString());
+                p.ClientScript.RegisterStartupScript(p.GetType(), "p_js" + str_js, str.ToString());
             } else {
-                p.ClientScript.RegisterStartupScript(p.GetType(), str_key + str_js.Length, str.ToString());
+                p.ClientScript.RegisterStartupScript(p.GetType(), str_key + str_js, str.ToString());
             }
         }
 
         public static void ExecuteScriptManagerJs(Page p, String str_js) {
-            ScriptManager.RegisterClientScriptBlock(p, p.GetType(), "", str_js, true);
+            ScriptManager.RegisterClientScriptBlock(p, p.GetType(), str_js, str_js, true);
         }
 
         /// <summary>
@@ -35,7 +33,7 @@ namespace CYLETOR.Ants.App.Helper {
         public static void JsOpenNewWindow(Page p, string pageURL, string pageWidth, string pageHeight) {
             StringBuilder str = new StringBuilder();
             str.Append("window.open(");
-            str.Append("\"" + pageURL + "\",\"\",\"height=" + pageHeight + ",width=" + pageWidth + ",");
+            str.Append("\"" + HttpUtility.JavaScriptStringEncode(pageURL) + "\",\"\",\"height=" + pageHeight + ",width=" + pageWidth + ",");
             str.Append("top=0, left=0,toolbar=no, menubar=no, scrollbars=no, resizable=no,");
             str.Append("location=no, status=no\");");
             ExecuteJs(p, str.ToString());
@@ -64,7 +62,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="p"></param>
         /// <param name="str_msg"></param>
         public static void JsAlertMsg(Page p, String str_msg) {
-            ExecuteJs(p, "alert('" + str_msg + "');");
+            ExecuteJs(p, "alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');");
         }
 
         /// <summary>
@@ -72,7 +70,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// </summary>
         /// <param name="str_msg"></param>
         public static void JsAlertMsg(String str_msg) {
-            HttpContext.Current.Response.Write("<script>alert('" + str_msg + "');</script>");
+            HttpContext.Current.Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');</script>");
         }
 
         /// <summary>
@@ -82,7 +80,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="str_msg"></param>
         /// <param name="str_url"></param>
         public static void JsAlertMsgAndToURL(Page p, String str_msg, String str_url) {
-            string js = "alert('" + str_msg + "');location.href='" + str_url + "';";
+            string js = "alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');location.href='" + HttpUtility.JavaScriptStringEncode(str_url) + "';";
             ExecuteJs(p, js);
         }
 
@@ -93,7 +91,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="str_msg"></param>
         /// <param name="str_url"></param>
         public static void JsAlertMsgAndToFrame(Page p, String str_msg, String str_url) {
-            string js = "alert('" + str_msg + "');parent.parent.location.href='" + str_url + "';";
+            string js = "alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');parent.parent.location.href='" + HttpUtility.JavaScriptStringEncode(str_url) + "';";
             ExecuteJs(p, js);
         }
 
@@ -103,7 +101,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="p"></param>
         /// <param name="str_url"></param>
         public static void JsAlertMsgAndToFrame(Page p, String str_url) {
-            string js = "parent.parent.location.href='" + str_url + "';";
+            string js = "parent.parent.location.href='" + HttpUtility.JavaScriptStringEncode(str_url) + "';";
             ExecuteJs(p, js);
         }
 
@@ -113,8 +111,8 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="p"></param>
         /// <param name="str_msg"></param>
         public static void JsAlertShowModalDialogClose(Page p, String str_msg, String rEturnStr) {
-            string js = "alert('" + str_msg + "');"
-                        + "window.returnValue ='" + rEturnStr + "';"
+            string js = "alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');"
+                        + "window.returnValue ='" + HttpUtility.JavaScriptStringEncode(rEturnStr) + "';"
                         + "window.close();";
 
             ExecuteJs(p, js);
@@ -126,7 +124,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="str_msg"></param>
         /// <param name="str_url"></param>
         public static void JsAlertMsgAndToURL(String str_msg, String str_url) {
-            HttpContext.Current.Response.Write("<script>alert('" + str_msg + "');parent.location.href='" + str_url + "';</script>");
+            HttpContext.Current.Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');parent.location.href='" + HttpUtility.JavaScriptStringEncode(str_url) + "';</script>");
         }
 
 
@@ -137,7 +135,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="str_url"></param>
         /// <param name="Target"></param>
         public static void JsAlertMsgAndWindowOpen(String str_msg, String str_url, String Target) {
-            HttpContext.Current.Response.Write("<script>alert('" + str_msg + "');window.open('" + str_url + "','" + Target + "');</script>");
+            HttpContext.Current.Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');window.open('" + HttpUtility.JavaScriptStringEncode(str_url) + "','" + HttpUtility.JavaScriptStringEncode(Target) + "');</script>");
         }
 
         /// <summary>
@@ -147,7 +145,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="str_msg"></param>
         /// <param name="Url"></param>
         public static void JsAlertMsgAndRefresh(Page p, String str_msg, String Url) {
-            String js = "location.href='" + Url + "';alert('" + str_msg + "');";
+            String js = "location.href='" + HttpUtility.JavaScriptStringEncode(Url) + "';alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');";
             ExecuteJs(p, js);
         }
 
@@ -159,8 +157,8 @@ namespace CYLETOR.Ants.App.Helper {
         /// <param name="str_url"></param>
         public static void JsConfirmMsgAndToUrl(Page p, string str_msg, string str_url) {
             string js;
-            js = "if(confirm('" + str_msg + "')){";
-            js = js + "window.location.href='" + str_url + "';";
+            js = "if(confirm('" + HttpUtility.JavaScriptStringEncode(str_msg) + "')){";
+            js = js + "window.location.href='" + HttpUtility.JavaScriptStringEncode(str_url) + "';";
             js = js + "}";
 
             ExecuteJs(p, js);

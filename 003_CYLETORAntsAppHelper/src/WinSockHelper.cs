@@ -33,12 +33,18 @@ namespace CYLETOR.Ants.App.Helper {
                 tempSocket.SendTimeout = timeout;
                 tempSocket.Poll(timeout, SelectMode.SelectError);
                 try {
-                    tempSocket.Connect(ipe);
+                    IAsyncResult connecting = tempSocket.BeginConnect(ipe, null, null);
+                    if (!connecting.AsyncWaitHandle.WaitOne(timeout)) {
+                        throw new SocketException((int)SocketError.TimedOut);
+                    }
+                    tempSocket.EndConnect(connecting);
                 } catch (SocketException sEx) {
                     DebugHelper.Write(sEx);
+                    tempSocket.Close();
                     continue;
                 } catch (Exception ex) {
                     DebugHelper.Write(ex);
+                    tempSocket.Close();
                     continue;
                 }
 
@@ -121,8 +127,8 @@ namespace CYLETOR.Ants.App.Helper {
                 }
                 if (socket.Connected) {
                     socket.Shutdown(SocketShutdown.Both);
-                    socket.Close();
                 }
+                socket.Close();
                 return true;
             } catch (Exception ex) {
                 DebugHelper.Write(ex);

@@ -49,7 +49,7 @@ namespace CYLETOR.Ants.App.Helper
             serializer.WriteObject(ms, obj);
             string jsonString = Encoding.UTF8.GetString(ms.ToArray());
 
-            string p = @"\\/Date\((\d+)\+\d+\)\\/";
+            string p = @"\\/Date\((\d+)([+-]\d+)?\)\\/";
             MatchEvaluator matchEvaluator = new MatchEvaluator(GetDatetimeString);
             Regex reg = new Regex(p);
             jsonString = reg.Replace(jsonString, matchEvaluator);

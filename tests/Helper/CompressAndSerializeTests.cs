@@ -40,6 +40,9 @@ namespace CYLETOR.Ants.App.Tests.Helper
             var when = new DateTime(2010, 7, 10, 8, 30, 0, DateTimeKind.Local);
             string json = XmlSerializerHerlper.ObjectToSerializer(new DatedSample { When = when });
             Assert.Contains("\"When\":\"2010-07-10 08:30:00\"", json);
+            var utc = new DateTime(2010, 7, 10, 8, 30, 0, DateTimeKind.Utc);
+            json = XmlSerializerHerlper.ObjectToSerializer(new DatedSample { When = utc });
+            Assert.Contains("\"When\":\"" + utc.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss") + "\"", json);
 
             var sample = new Sample { Name = "Gate", Count = 3 };
             var back = XmlSerializerHerlper.SerializerToObject<Sample>(XmlSerializerHerlper.ObjectToSerializer(sample));

@@ -16,6 +16,9 @@ namespace CYLETOR.Ants.App.Tests.Helper
             Assert.Equal(id, DataTypeHelper.Convert<Guid>(id.ToString()));
             Assert.Equal(DayOfWeek.Friday, DataTypeHelper.Convert<DayOfWeek>("Friday"));
             Assert.Equal(DayOfWeek.Friday, DataTypeHelper.Convert<DayOfWeek>(DayOfWeek.Friday));
+            Assert.Equal(5, DataTypeHelper.Convert<int>(DayOfWeek.Friday));
+            Assert.Equal("Friday", DataTypeHelper.Convert<string>(DayOfWeek.Friday));
+            Assert.Equal(5, DataTypeHelper.Convert<int>(DayOfWeek.Friday, 7));
             Assert.True(DataTypeHelper.Convert<bool>("1"));
             Assert.False(DataTypeHelper.Convert<bool>("0", true));
             Assert.True(DataTypeHelper.Convert<bool>("True"));

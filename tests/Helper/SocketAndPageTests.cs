@@ -11,6 +11,16 @@ using Xunit;
 
 namespace CYLETOR.Ants.App.Tests.Helper
 {
+    /// <summary>A page's script manager, as the page's Init leaves it.</summary>
+    class PageScriptManager : ScriptManager
+    {
+        public PageScriptManager(Page page)
+        {
+            page.Controls.Add(this);
+            OnInit(EventArgs.Empty);
+        }
+    }
+
     public class SocketAndPageTests
     {
         [Fact]
@@ -92,10 +102,19 @@ namespace CYLETOR.Ants.App.Tests.Helper
         {
             var page = new Page();
             JsHelper.JsAlertMsg(page, "saved");
-            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "p_js" + "alert('saved');".Length));
+            JsHelper.JsAlertMsg(page, "shown");
+            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "p_js" + "alert('saved');"));
+            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "p_js" + "alert('shown');"));
+            JsHelper.JsAlertMsg(page, "it's\r\ndone");
+            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "p_js" + "alert('it\\u0027s\\r\\ndone');"));
             string js = "alert('saved');location.href='list.aspx';";
             JsHelper.JsAlertMsgAndToURL(page, "saved", "list.aspx");
-            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "p_js" + js.Length));
+            Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "p_js" + js));
+            new PageScriptManager(page);
+            JsHelper.ExecuteScriptManagerJs(page, "first();");
+            JsHelper.ExecuteScriptManagerJs(page, "other();");
+            Assert.True(page.ClientScript.IsClientScriptBlockRegistered(page.GetType(), "first();"));
+            Assert.True(page.ClientScript.IsClientScriptBlockRegistered(page.GetType(), "other();"));
             JsHelper.SetServerControlFocus(page, "name");
             Assert.True(page.ClientScript.IsStartupScriptRegistered(page.GetType(), "focus"));
 
@@ -104,9 +123,11 @@ namespace CYLETOR.Ants.App.Tests.Helper
             try
             {
                 JsHelper.JsAlertMsg("done");
+                JsHelper.JsAlertMsg("it's done");
                 JsHelper.JsAlertMsgAndWindowOpen("open", "report.aspx", "_blank");
                 HttpContext.Current.Response.Flush();
                 Assert.Contains("<script>alert('done');</script>", writer.ToString());
+                Assert.Contains("<script>alert('it\\u0027s done');</script>", writer.ToString());
                 Assert.Contains("window.open('report.aspx','_blank');", writer.ToString());
             }
             finally
