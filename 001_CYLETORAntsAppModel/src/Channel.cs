@@ -118,7 +118,7 @@ namespace CYLETOR.Ants.App.Model
             {
                 if (CurrentOperationContext != null)
                 {
-                    if (activator.CommucationFailed)
+                    if (activator != null && activator.CommucationFailed)
                     {
                         DebugHelper.Write("{0}通道已关闭{1}", args.ClientKey, args.ChannelKey);
                         throw new CommunicationException("服务器无法连接");
@@ -127,7 +127,7 @@ namespace CYLETOR.Ants.App.Model
                 MethodInfo method = CallbackInstance.GetType().GetMethod(args.InterfaceMethodName);
                 returnValue = method.Invoke(CallbackInstance, args.InterfaceParameters);
 
-                if (!activator.CommucationFailed)
+                if (activator == null || !activator.CommucationFailed)
                 {
                     ResetChannelActivator();
                 }
@@ -226,7 +226,7 @@ namespace CYLETOR.Ants.App.Model
         private void FireClosedEvent()
         {
             DebugHelper.Write("{0}通道关闭执行",this.ChannelKey);
-            activator.CommucationFailed = true;
+            if (activator != null) activator.CommucationFailed = true;
             PauseChannelActivator();
             if (RemoteFailure != null && closedByEvent)
             {

@@ -68,22 +68,14 @@ namespace CYLETOR.Ants.App.Model
         /// <param name="channel"></param>
         protected void AddChannel(string key, Channel channel)
         {
-            if (channel.CurrentOperationContext != null)
+            // A channel already under this key, of this session or another, is stopped and replaced
+            // in place: removing it first would raise AllChannelRemoved for a client that keeps it.
+            if (Contains(key))
             {
-                if (!Contains(key, channel.ContextKey))
-                {
-                    Remove(key);
-                }
+                Channels[key].StopChannelActivator();
             }
-            else
-            {
-                if (Contains(key))
-                {
-                    Remove(key);
-                }
-            } 
             channel.ChannelKey = key;
-            Channels.Add(key, channel);
+            Channels[key] = channel;
         }
 
         /// <summary>
@@ -153,12 +145,7 @@ namespace CYLETOR.Ants.App.Model
             {
                 return false;
             }
-            foreach (Channel channel in this.Channels.Values)
-            {
-                if (channel.ContextKey == contextKey)
-                    return true;
-            }
-            return false;
+            return this.Channels[channelKey].ContextKey == contextKey;
         }
 
         /// <summary>

@@ -94,7 +94,11 @@ namespace CYLETOR.Ants.App.Model
         public static void Remove(string proxyKey)
         {
             Proxy proxy = Get(proxyKey);
-            if (proxy != null) proxy.StopProxyReconnectTimer();
+            if (proxy != null)
+            {
+                proxy.StopProxyReconnectTimer();
+                ((Channel)proxy).Close();
+            }
             Client.Remove(proxyKey);
         }
 

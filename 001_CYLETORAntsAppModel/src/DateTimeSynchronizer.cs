@@ -74,6 +74,7 @@ namespace CYLETOR.Ants.App.Model
                     try
                     {
                         serverTime = tsProxy.GetServerTime();
+                        tsProxy.Close();
                     }
                     catch (Exception exc)
                     {
@@ -150,6 +151,7 @@ namespace CYLETOR.Ants.App.Model
             {
                 SynchronousTimer.Dispose();
                 SynchronousTimer = null;
+                Microsoft.Win32.SystemEvents.TimeChanged -= SystemEvents_TimeChanged;
             }
             // Clearing the offset makes GetSyntheticTime return plain local time; a later
             // GetStandarTime creates and arms a new timer.

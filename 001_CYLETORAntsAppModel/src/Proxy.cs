@@ -298,6 +298,7 @@ namespace CYLETOR.Ants.App.Model
             if (proxyTimer == null) return;
             proxyTimer.Change(-1, -1);
             proxyTimer.Dispose();
+            proxyTimer = null;
         }
         /// <summary>
         /// 重启检测定时器

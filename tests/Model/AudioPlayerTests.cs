@@ -108,13 +108,13 @@ namespace CYLETOR.Ants.App.Tests.Model
             IAudioPlayer player = CreatePlayer();
             try
             {
-                bool idle = player.IsDeviceOn();
+                Assert.False(player.IsDeviceOn());
                 Assert.True(player.StartMIC(true));
                 Assert.True(powerModule.Coils[SwitchIO]);
-                Assert.NotEqual(idle, player.IsDeviceOn());
+                Assert.True(player.IsDeviceOn());
                 Assert.True(player.EndMIC(true));
                 Assert.False(powerModule.Coils[SwitchIO]);
-                Assert.Equal(idle, player.IsDeviceOn());
+                Assert.False(player.IsDeviceOn());
             }
             finally
             {

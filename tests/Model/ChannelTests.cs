@@ -121,8 +121,11 @@ namespace CYLETOR.Ants.App.Tests.Model
                 Assert.Equal(3, statusEvents);
                 Assert.True(reconnecting.WaitOne(15000));
 
+                var second = new TimeServiceClient();
+                ClientChannel.AddClientChannel("time", second, "time-context", events, "GetServerTime", null);
                 ClientChannel.Remove("time");
                 Assert.False(ClientChannel.Contains("time"));
+                Assert.Equal(CommunicationState.Closed, second.State);
             }
             finally
             {
@@ -143,6 +146,27 @@ namespace CYLETOR.Ants.App.Tests.Model
             }
         }
 
+        class LocalChannel : Channel
+        {
+            public LocalChannel(object callbackInstance) : base(callbackInstance) { }
+        }
+
+        [Fact]
+        public void ChannelWithoutActivatorInvokesAndReportsItsClosing()
+        {
+            var receiver = new Receiver();
+            var channel = new LocalChannel(receiver);
+            ChannelInvokeEventArgs args = Call("direct", 5);
+            args.ThrowException = true;
+            channel.EventHandler(null, args);
+            Assert.Contains("direct 5", receiver.Calls);
+
+            bool failed = false;
+            channel.RemoteFailure += (sender, e) => failed = true;
+            channel.Channel_Closed(null, EventArgs.Empty);
+            Assert.True(failed);
+        }
+
         static ICommunicationObject NewContext()
         {
             return new ChannelFactory<ITimeService>(new NetTcpBinding(SecurityMode.None), new EndpointAddress(Address));
@@ -151,6 +175,31 @@ namespace CYLETOR.Ants.App.Tests.Model
         static ChannelInvokeEventArgs Call(string text, int number)
         {
             return new ChannelInvokeEventArgs { InterfaceMethodName = "Notify", InterfaceParameters = new object[] { text, number } };
+        }
+
+        [Fact]
+        public void ServiceChannelReplacesAChannelAddedAgain()
+        {
+            var receiver = new Receiver();
+            try
+            {
+                ServiceChannel.Add("PC-03", "alarm", NewContext(), "session-1", receiver, null, null);
+                ServiceChannel.Add("PC-03", "alarm", NewContext(), "session-1", receiver, null, null);
+                ServiceChannel.Add("PC-03", "device", NewContext(), "session-2", receiver, null, null);
+                Assert.True(ServiceChannel.Contains("PC-03", "alarm", "session-1"));
+                Assert.False(ServiceChannel.Contains("PC-03", "alarm", "session-2"));
+
+                ServiceChannel.Add("PC-04", "alarm", NewContext(), "session-3", receiver, null, null);
+                ServiceChannel.Add("PC-04", "alarm", NewContext(), "session-4", receiver, null, null);
+                Assert.True(ServiceChannel.Contains("PC-04", "alarm", "session-4"));
+                ServiceChannel.CallbackSync("PC-04", "alarm", null, Call("again", 6));
+                Assert.Contains("again 6", receiver.Calls);
+            }
+            finally
+            {
+                ServiceChannel.Remove("PC-03");
+                ServiceChannel.Remove("PC-04");
+            }
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using CYLETOR.Ants.App.Model.NetIO;
 using Site;
 using Xunit;
@@ -70,9 +72,45 @@ namespace CYLETOR.Ants.App.Tests.Model
         }
 
         [Fact]
+        public void ReplyAfterTheWaitIsNotTakenForTheNextCommand()
+        {
+            var listener = new TcpListener(IPAddress.Parse("127.0.0.33"), IOModule.ModbusPort);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    var request = new byte[12];
+                    int delay = 5500;
+                    while (stream.Read(request, 0, request.Length) == request.Length)
+                    {
+                        Thread.Sleep(delay);
+                        delay = 300;
+                        byte[] reply = request[7] == 5 ? request
+                            : new byte[] { request[0], request[1], 0, 0, 0, 4, request[6], 1, 1, 0x04 };
+                        stream.Write(reply, 0, reply.Length);
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                INetIO io = NetIOFactory.GetNetIO("ICPCON", IPAddress.Parse("127.0.0.33"));
+                Assert.Equal(new[] { 2 }, io.Open(2));
+                Thread.Sleep(1000);
+                Assert.Equal(PortStatus.On, io.CheckPort(2)[0].Staus);
+            }
+            finally
+            {
+                NetIOFactory.CloseNetIO();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void UnknownModuleTypeIsRefused()
         {
-            Assert.Throws<ArgumentNullException>(() => NetIOFactory.GetNetIO("other", IPAddress.Parse("127.0.0.38")));
+            Assert.Throws<ArgumentException>(() => NetIOFactory.GetNetIO("other", IPAddress.Parse("127.0.0.38")));
         }
     }
 }

@@ -285,6 +285,7 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
             catch (Exception ex)
             {
                 DebugHelper.Write(ex, "音频动态链接库出错");
+                return false;
             }
             return true;
         }
@@ -699,7 +700,7 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
         {
             try
             {
-                return VerintSDK.VAPA_IsWavStopped();
+                return !VerintSDK.VAPA_IsWavStopped();
             }
             catch (Exception ex)
             {

@@ -69,7 +69,8 @@ namespace CYLETOR.Ants.App.Model.NetIO
         public bool Connect()
         {
             // An existing handle is reused as it is. Every real attempt initialises the SDK again,
-            // which pairs with the MXEIO_Exit calls made on disconnect and on connection loss.
+            // which pairs with the MXEIO_Exit calls made on disconnect, on connection loss and
+            // after a failed attempt.
             if (IsConnected)
                 return true;
             //初始化进程 
@@ -83,6 +84,13 @@ namespace CYLETOR.Ants.App.Model.NetIO
             {
                 ConnectionHandle = iConnectionHandle[0];
                 CYLETOR.Ants.App.Helper.DebugHelper.Write("MXEIO_Connect Success.");
+            }
+            else if (iRet != (int)MXIO_ERROR.MXIO_ERROR_EIO_TIME_OUT &&
+                iRet != (int)MXIO_ERROR.MXIO_ERROR_HANDLE_ERROR && iRet != (int)MXIO_ERROR.MXIO_ERROR_EIO_SOCKET_CLOSED)
+            {
+                // CheckErr shuts the SDK down only for those three codes; any other failure
+                // ends this attempt's MXEIO_Init here.
+                MXIOSDK.MXEIO_Exit();
             }
             return IsConnected;
         }

@@ -31,7 +31,7 @@ namespace CYLETOR.Ants.App.Model.NetIO
                         nio = new ICPCON_ET7000(ipAddr);
                         break;
                     default:
-                        throw new ArgumentNullException("IO 设备类型没有指定，目前支持ioLogic和ICPCON两种设备");
+                        throw new ArgumentException("IO 设备类型没有指定，目前支持ioLogic和ICPCON两种设备", "type");
                 }
                 IOCounter.Add(ipAddr, nio);
                 return nio;

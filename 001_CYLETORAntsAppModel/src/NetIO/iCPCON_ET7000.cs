@@ -101,6 +101,7 @@ namespace CYLETOR.Ants.App.Model.NetIO
             if (IsConnected) //已经连接
                 return true;
             //进行连接
+            if (socket != null) WinSockHelper.Close(ref socket);
             socket = WinSockHelper.ConnectSocket(this.DeviceIP.ToString(), Port, (int)Timeout);
             //创建线程
             CreateReceiveThread();
@@ -418,6 +419,7 @@ namespace CYLETOR.Ants.App.Model.NetIO
                 }
             }
             receiveData = null;
+            waitReceive.Reset();
             if (WinSockHelper.Send(buffer, ref socket))
             {
                 if (ReceiveData())
