@@ -8,9 +8,13 @@ namespace CYLETOR.Ants.App.Service.Model
     {
         [DataMember]
         public Guid Id { get; set; }
+        [DataMember]
         public string Text { get; set; }
+        [DataMember]
         public bool Default { get; set; }
+        [DataMember]
         public string Comment { get; set; }
+        [DataMember]
         public int SortIndex { get; set; }
     }
 }

@@ -927,6 +927,7 @@ namespace CYLETOR.Ants.App.Service.Model
         private List<AudioFile> DatamappingAudioFiles()
         {
             List<AudioFile> items = new List<AudioFile>();
+            defaultAudioFile = null;
             DataTable dt = dictionaryDataSet.Tables[AudioFileTable.TableName];
             foreach (var newRow in dt.Rows)
             {

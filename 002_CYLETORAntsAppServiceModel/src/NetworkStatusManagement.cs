@@ -11,15 +11,19 @@ namespace CYLETOR.Ants.App.Service.Model
         }
         private NetworkViewFromClient currentStatus;
         private static NetworkStatusManagement instance;
+        private static readonly object instanceLock = new object();
         public static NetworkStatusManagement CurrentInstance
         {
             get
             {
-                if (instance == null)
+                lock (instanceLock)
                 {
-                    instance = new NetworkStatusManagement();
+                    if (instance == null)
+                    {
+                        instance = new NetworkStatusManagement();
+                    }
+                    return instance;
                 }
-                return instance;
             }
         }
 
@@ -39,6 +43,7 @@ namespace CYLETOR.Ants.App.Service.Model
             Change(status, 
                 "VideoServerDeviceName",
                 "AppDBServerDeviceName", 
+                "AppDataProviderDeviceName",
                 "AppServer",
                 "CoreServerDeviceName");
         }

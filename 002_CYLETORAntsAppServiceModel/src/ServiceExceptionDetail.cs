@@ -53,13 +53,13 @@ namespace CYLETOR.Ants.App.Service.Model
             //检查是否有错误代码值
             Type eType = error.GetType();
             // Any exception type with a public Number property is read here, for example
-            // CustomException. The value is kept only if it is a defined ExceptionNumber member;
-            // otherwise ErrorNumber keeps its default.
+            // CustomException. The value, an ExceptionNumber or an int, is kept only if it is a
+            // defined ExceptionNumber member; otherwise ErrorNumber keeps its default.
             PropertyInfo number=eType.GetProperty("Number");
             if (number != null)
             {
                 object obj = number.GetValue(error, null);
-                if (Enum.IsDefined(typeof(ExceptionNumber), obj))
+                if ((obj is ExceptionNumber || obj is int) && Enum.IsDefined(typeof(ExceptionNumber), obj))
                 {
                     this.ErrorNumber = (ExceptionNumber)obj;
                 }

@@ -112,6 +112,11 @@ namespace CYLETOR.Ants.App.Tests.ServiceModel
                 Assert.Equal(1, raised);
                 management.Change(view, NetworkViewFromClient.CoreServerDeviceName);
                 Assert.Equal(2, raised);
+
+                view.AppDataProvider = DeviceStatus.Abnormal;
+                management.Change(view);
+                Assert.Equal(3, raised);
+                Assert.Equal(DeviceStatus.Abnormal, management.CurrentStatus.AppDataProvider);
             }
             finally
             {
@@ -209,6 +214,8 @@ namespace CYLETOR.Ants.App.Tests.ServiceModel
             };
             alarm.InitProcess();
             alarm.Process.Owner = new Identity { User = new User { LoginName = "guard" } };
+            alarm.InitPretreatment();
+            alarm.Pretreatment.Result = new DictionaryItem { Id = Guid.NewGuid(), Text = "False alarm", Default = true, Comment = "checked", SortIndex = 2 };
 
             var back = XmlSerializerHerlper.XmlSerializerToObject<DeviceMessage>(XmlSerializerHerlper.ObjectToXmlSerializer<DeviceMessage>(alarm));
             var alarmBack = Assert.IsType<Alarm>(back);
@@ -223,6 +230,12 @@ namespace CYLETOR.Ants.App.Tests.ServiceModel
             Assert.Equal(alarm.BelongsToDefenceZone, alarmBack.BelongsToDefenceZone);
             Assert.True(alarmBack.HasAssigned);
             Assert.Equal("guard", alarmBack.Process.Owner.User.LoginName);
+            DictionaryItem result = alarmBack.Pretreatment.Result;
+            Assert.Equal(alarm.Pretreatment.Result.Id, result.Id);
+            Assert.Equal("False alarm", result.Text);
+            Assert.True(result.Default);
+            Assert.Equal("checked", result.Comment);
+            Assert.Equal(2, result.SortIndex);
         }
     }
 }
