@@ -85,11 +85,10 @@ namespace CYLETOR.Ants.App.Model.NetIO
                 ConnectionHandle = iConnectionHandle[0];
                 CYLETOR.Ants.App.Helper.DebugHelper.Write("MXEIO_Connect Success.");
             }
-            else if (iRet != (int)MXIO_ERROR.MXIO_ERROR_EIO_TIME_OUT &&
-                iRet != (int)MXIO_ERROR.MXIO_ERROR_HANDLE_ERROR && iRet != (int)MXIO_ERROR.MXIO_ERROR_EIO_SOCKET_CLOSED)
+            else if (!IsSessionLost(iRet))
             {
-                // CheckErr shuts the SDK down only for those three codes; any other failure
-                // ends this attempt's MXEIO_Init here.
+                // CheckErr shuts the SDK down only for a lost session; any other failure ends
+                // this attempt's MXEIO_Init here.
                 MXIOSDK.MXEIO_Exit();
             }
             return IsConnected;
@@ -426,16 +425,24 @@ namespace CYLETOR.Ants.App.Model.NetIO
 
                 CYLETOR.Ants.App.Helper.DebugHelper.Write("Function \"{0}\" execution Fail. Error Message : {1}\n", szFunctionName, szRetString);
 
-                // These three codes are treated as a lost session: the handle is dropped and the
-                // SDK is shut down, so the next Connect starts again from MXEIO_Init.
-                if (iRet == (int)MXIO_ERROR.MXIO_ERROR_EIO_TIME_OUT ||
-                    iRet == (int)MXIO_ERROR.MXIO_ERROR_HANDLE_ERROR ||
-                    iRet == (int)MXIO_ERROR.MXIO_ERROR_EIO_SOCKET_CLOSED)
+                // A lost session drops the handle and shuts the SDK down, so the next Connect
+                // starts again from MXEIO_Init.
+                if (IsSessionLost(iRet))
                 {
                     iConnectionHandle = -1;
                     MXIOSDK.MXEIO_Exit();
                 }
             }
+        }
+
+        /// <summary>
+        /// These three codes are treated as a lost session.
+        /// </summary>
+        private static bool IsSessionLost(int iRet)
+        {
+            return iRet == (int)MXIO_ERROR.MXIO_ERROR_EIO_TIME_OUT ||
+                iRet == (int)MXIO_ERROR.MXIO_ERROR_HANDLE_ERROR ||
+                iRet == (int)MXIO_ERROR.MXIO_ERROR_EIO_SOCKET_CLOSED;
         }
 
         #endregion
