@@ -20,21 +20,12 @@ namespace CYLETOR.Ants.App.Helper
         /// <returns></returns>
         public static byte[] CompressToBytes(byte[] dataToCompress) 
         {
-            MemoryStream ms = null;
-            GZipStream gzip = null;
+            MemoryStream ms = new MemoryStream();
+            GZipStream gzip = new GZipStream(ms, CompressionMode.Compress, false);
+            gzip.Write(dataToCompress, 0, dataToCompress.Length);
+            gzip.Close();
 
-            try 
-            {
-                ms = new MemoryStream();
-                gzip = new GZipStream(ms, CompressionMode.Compress, false);
-                gzip.Write(dataToCompress, 0, dataToCompress.Length);
-                gzip.Close();
-
-                return ms.ToArray();
-            }
-            finally 
-            {
-            }
+            return ms.ToArray();
         }
 
         /// <summary>

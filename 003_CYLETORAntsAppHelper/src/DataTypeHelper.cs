@@ -110,9 +110,7 @@ namespace CYLETOR.Ants.App.Helper {
         public static DataSet Convert(byte[] bytes) {
             BinaryFormatter binFormatter = new BinaryFormatter();
             DataSetSurrogate dataSur = binFormatter.Deserialize(new MemoryStream(bytes)) as DataSetSurrogate;
-            DataSet ds = dataSur.ConvertToDataSet();
-
-            return ds;
+            return dataSur.ConvertToDataSet();
         }
         #endregion
 
@@ -138,9 +136,9 @@ namespace CYLETOR.Ants.App.Helper {
                 }
 
                 // 使用TypeDescriptor来实现数据类型转换
-                var type2 = TypeDescriptor.GetConverter(typeof(T));
+                var converter = TypeDescriptor.GetConverter(typeof(T));
 
-                var converValue = type2.ConvertFromString(null, CultureInfo.CurrentCulture, convertObject);
+                var converValue = converter.ConvertFromString(null, CultureInfo.CurrentCulture, convertObject);
 
                 if (converValue == null) {
                     return defaultValue;
@@ -204,16 +202,16 @@ namespace CYLETOR.Ants.App.Helper {
             try {
                 byte[] ipBuffer = null;
 
-                string[] ipString2 = null;
+                string[] ipParts = null;
                 if (!string.IsNullOrEmpty(ipString)) {
-                    ipString2 = ipString.Split('.');
+                    ipParts = ipString.Split('.');
                 }
-                if (IsListNullOrEmpty(ipString2)) {
+                if (IsListNullOrEmpty(ipParts)) {
                     return null;
                 }
-                ipBuffer = new byte[ipString2.Length];
-                for (int i = 0; i < ipString2.Length; i++) {
-                    ipBuffer[i] = byte.Parse(ipString2[i]);
+                ipBuffer = new byte[ipParts.Length];
+                for (int i = 0; i < ipParts.Length; i++) {
+                    ipBuffer[i] = byte.Parse(ipParts[i]);
                 }
 
                 return new IPAddress(ipBuffer);
@@ -234,13 +232,9 @@ namespace CYLETOR.Ants.App.Helper {
             try {
                 dt = System.Convert.ToDateTime(dt.ToString("yyyy/MM/dd HH:mm:ss"));
 
-                double A = 0;
+                DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
 
-                DateTime B = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-
-                A = (dt - B).TotalSeconds;
-
-                return A;
+                return (dt - epoch).TotalSeconds;
             } catch (Exception) {
                 return 0;
             }
@@ -253,11 +247,7 @@ namespace CYLETOR.Ants.App.Helper {
         /// <returns></returns>
         public static DateTime GetGMTDateTime(double Value) {
             try {
-                DateTime dt = DateTime.MinValue;
-
-                dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(Value);
-
-                return dt;
+                return TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(Value);
             } catch (Exception) {
                 return System.Convert.ToDateTime("2099-01-01");
             }

@@ -285,8 +285,7 @@ namespace CYLETOR.Ants.App.Helper
                 }
             }
 
-            Type ty = error.GetType();
-            var prop = ty.GetProperty("Detail");
+            var prop = error.GetType().GetProperty("Detail");
             if (prop != null)
             {
                 try

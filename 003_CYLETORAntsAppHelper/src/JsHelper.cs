@@ -110,9 +110,9 @@ namespace CYLETOR.Ants.App.Helper {
         /// </summary>
         /// <param name="p"></param>
         /// <param name="str_msg"></param>
-        public static void JsAlertShowModalDialogClose(Page p, String str_msg, String rEturnStr) {
+        public static void JsAlertShowModalDialogClose(Page p, String str_msg, String returnStr) {
             string js = "alert('" + HttpUtility.JavaScriptStringEncode(str_msg) + "');"
-                        + "window.returnValue ='" + HttpUtility.JavaScriptStringEncode(rEturnStr) + "';"
+                        + "window.returnValue ='" + HttpUtility.JavaScriptStringEncode(returnStr) + "';"
                         + "window.close();";
 
             ExecuteJs(p, js);
