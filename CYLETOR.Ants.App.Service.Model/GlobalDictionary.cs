@@ -818,45 +818,45 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             dictionaryDataSet = dictionaryDS;
 
-            dictionaryDataSet.Tables[0].TableName = RoleTable.TableName;
-            dictionaryDataSet.Tables[1].TableName = ModuleTable.TableName;
-            dictionaryDataSet.Tables[2].TableName = ModulesAndRolesTable.TableName;
-            dictionaryDataSet.Tables[3].TableName = UserTable.TableName;
-            dictionaryDataSet.Tables[4].TableName = UsersAndRolesTable.TableName;
-            dictionaryDataSet.Tables[5].TableName = DepartmentTable.TableName;
+            dictionaryDataSet.Tables[RoleTable.TableIndex].TableName = RoleTable.TableName;
+            dictionaryDataSet.Tables[ModuleTable.TableIndex].TableName = ModuleTable.TableName;
+            dictionaryDataSet.Tables[ModulesAndRolesTable.TableIndex].TableName = ModulesAndRolesTable.TableName;
+            dictionaryDataSet.Tables[UserTable.TableIndex].TableName = UserTable.TableName;
+            dictionaryDataSet.Tables[UsersAndRolesTable.TableIndex].TableName = UsersAndRolesTable.TableName;
+            dictionaryDataSet.Tables[DepartmentTable.TableIndex].TableName = DepartmentTable.TableName;
 
-            dictionaryDataSet.Tables[6].TableName = AudioFileTable.TableName;
-            dictionaryDataSet.Tables[7].TableName = AlarmLevelTable.TableName;
-            dictionaryDataSet.Tables[8].TableName = AlarmPretreatmentMeasureItemTable.TableName;
-            dictionaryDataSet.Tables[9].TableName = AlarmPetreatmentResultItemTable.TableName;
-            dictionaryDataSet.Tables[10].TableName = DefenceLevelTable.TableName;
-            dictionaryDataSet.Tables[11].TableName = CustomerDefenceZoneTable.TableName;
-            dictionaryDataSet.Tables[12].TableName = DeviceDefenceZoneTable.TableName;
-            dictionaryDataSet.Tables[13].TableName = DeviceControlBoxTable.TableName;
-            dictionaryDataSet.Tables[14].TableName = AnchorPointTable.TableName;
+            dictionaryDataSet.Tables[AudioFileTable.TableIndex].TableName = AudioFileTable.TableName;
+            dictionaryDataSet.Tables[AlarmLevelTable.TableIndex].TableName = AlarmLevelTable.TableName;
+            dictionaryDataSet.Tables[AlarmPretreatmentMeasureItemTable.TableIndex].TableName = AlarmPretreatmentMeasureItemTable.TableName;
+            dictionaryDataSet.Tables[AlarmPetreatmentResultItemTable.TableIndex].TableName = AlarmPetreatmentResultItemTable.TableName;
+            dictionaryDataSet.Tables[DefenceLevelTable.TableIndex].TableName = DefenceLevelTable.TableName;
+            dictionaryDataSet.Tables[CustomerDefenceZoneTable.TableIndex].TableName = CustomerDefenceZoneTable.TableName;
+            dictionaryDataSet.Tables[DeviceDefenceZoneTable.TableIndex].TableName = DeviceDefenceZoneTable.TableName;
+            dictionaryDataSet.Tables[DeviceControlBoxTable.TableIndex].TableName = DeviceControlBoxTable.TableName;
+            dictionaryDataSet.Tables[AnchorPointTable.TableIndex].TableName = AnchorPointTable.TableName;
 
-            dictionaryDataSet.Tables[15].TableName = NodeInDDZTable.TableName;
-            dictionaryDataSet.Tables[16].TableName = NodeLocationRelationTable.TableName;
-            dictionaryDataSet.Tables[17].TableName = NodeDataLinkRelationTable.TableName;
-            dictionaryDataSet.Tables[18].TableName = PowerSupplyRelationTable.TableName;
-            dictionaryDataSet.Tables[19].TableName = NodePhysicalLinkRelationTable.TableName;
+            dictionaryDataSet.Tables[NodeInDDZTable.TableIndex].TableName = NodeInDDZTable.TableName;
+            dictionaryDataSet.Tables[NodeLocationRelationTable.TableIndex].TableName = NodeLocationRelationTable.TableName;
+            dictionaryDataSet.Tables[NodeDataLinkRelationTable.TableIndex].TableName = NodeDataLinkRelationTable.TableName;
+            dictionaryDataSet.Tables[PowerSupplyRelationTable.TableIndex].TableName = PowerSupplyRelationTable.TableName;
+            dictionaryDataSet.Tables[NodePhysicalLinkRelationTable.TableIndex].TableName = NodePhysicalLinkRelationTable.TableName;
 
-            dictionaryDataSet.Tables[20].TableName = ComputerTable.TableName;
-            dictionaryDataSet.Tables[21].TableName = CANTable.TableName;
-            dictionaryDataSet.Tables[22].TableName = IOControllerTable.TableName;
-            dictionaryDataSet.Tables[23].TableName = AudioVideoCodecTable.TableName;
+            dictionaryDataSet.Tables[ComputerTable.TableIndex].TableName = ComputerTable.TableName;
+            dictionaryDataSet.Tables[CANTable.TableIndex].TableName = CANTable.TableName;
+            dictionaryDataSet.Tables[IOControllerTable.TableIndex].TableName = IOControllerTable.TableName;
+            dictionaryDataSet.Tables[AudioVideoCodecTable.TableIndex].TableName = AudioVideoCodecTable.TableName;
 
-            dictionaryDataSet.Tables[24].TableName = SwitchTable.TableName;
-            dictionaryDataSet.Tables[25].TableName = LightTable.TableName;
-            dictionaryDataSet.Tables[26].TableName = MultiNodeTable.TableName;
-            dictionaryDataSet.Tables[27].TableName = CameraTable.TableName;
-            dictionaryDataSet.Tables[28].TableName = SpeakerTable.TableName;
+            dictionaryDataSet.Tables[SwitchTable.TableIndex].TableName = SwitchTable.TableName;
+            dictionaryDataSet.Tables[LightTable.TableIndex].TableName = LightTable.TableName;
+            dictionaryDataSet.Tables[MultiNodeTable.TableIndex].TableName = MultiNodeTable.TableName;
+            dictionaryDataSet.Tables[CameraTable.TableIndex].TableName = CameraTable.TableName;
+            dictionaryDataSet.Tables[SpeakerTable.TableIndex].TableName = SpeakerTable.TableName;
 
-            dictionaryDataSet.Tables[29].TableName = EnumTypeTable.TableName;
-            dictionaryDataSet.Tables[30].TableName = EnumValueTable.TableName;
+            dictionaryDataSet.Tables[EnumTypeTable.TableIndex].TableName = EnumTypeTable.TableName;
+            dictionaryDataSet.Tables[EnumValueTable.TableIndex].TableName = EnumValueTable.TableName;
 
-            dictionaryDataSet.Tables[31].TableName = DefenceZoneTypeTable.TableName;
-            dictionaryDataSet.Tables[32].TableName = AlarmPriorityTable.TableName;
+            dictionaryDataSet.Tables[DefenceZoneTypeTable.TableIndex].TableName = DefenceZoneTypeTable.TableName;
+            dictionaryDataSet.Tables[AlarmPriorityTable.TableIndex].TableName = AlarmPriorityTable.TableName;
         }
 
         public void Analyse()
@@ -901,7 +901,7 @@ namespace CYLETOR.Ants.App.Service.Model
 
             //设备关系分析
 
-            AnayseLocationRelations();
+            AnalyseLocationRelations();
             AnalysePowerSupplyRelations();
             AnalyseDataLinkRelations();
             AnalysePhysicalLinkRelations();
@@ -929,9 +929,9 @@ namespace CYLETOR.Ants.App.Service.Model
             List<AudioFile> items = new List<AudioFile>();
             defaultAudioFile = null;
             DataTable dt = dictionaryDataSet.Tables[AudioFileTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingAudioFile((DataRow)newRow));
+                items.Add(DatamappingAudioFile(newRow));
             }
             return items;
         }
@@ -963,9 +963,9 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             List<AppAlarmLevel> items = new List<AppAlarmLevel>();
             DataTable dt = dictionaryDataSet.Tables[AlarmLevelTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingAlarmLevel((DataRow)newRow));
+                items.Add(DatamappingAlarmLevel(newRow));
             }
             return items;
         }
@@ -1012,9 +1012,9 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             List<AlarmPriority> items = new List<AlarmPriority>();
             DataTable dt = dictionaryDataSet.Tables[AlarmPriorityTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingAlarmPriority((DataRow)newRow));
+                items.Add(DatamappingAlarmPriority(newRow));
             }
             return items;
         }
@@ -1037,9 +1037,9 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             List<DictionaryItem> items = new List<DictionaryItem>();
             DataTable dt = dictionaryDataSet.Tables[AlarmPretreatmentMeasureItemTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingAlarmMeasure((DataRow) newRow));
+                items.Add(DatamappingAlarmMeasure(newRow));
             }
             return items;
         }
@@ -1065,9 +1065,9 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             List<DictionaryItem> items = new List<DictionaryItem>();
             DataTable dt = dictionaryDataSet.Tables[AlarmPetreatmentResultItemTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingAlarmResult((DataRow) newRow));
+                items.Add(DatamappingAlarmResult(newRow));
             }
             return items;
         }
@@ -1076,11 +1076,11 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             DictionaryItem item = new DictionaryItem
             {
-                Id = DataTypeHelper.Convert<Guid>(dr[AlarmPretreatmentMeasureItemTable.IdColumnName]),
-                Text = DataTypeHelper.Convert<string>(dr[AlarmPretreatmentMeasureItemTable.TextColumnName]),
-                Default = DataTypeHelper.Convert<bool>(dr[AlarmPretreatmentMeasureItemTable.IsDefaultItemColumnName]),
-                Comment = DataTypeHelper.Convert<string>(dr[AlarmPretreatmentMeasureItemTable.CommentColumnName]),
-                SortIndex = DataTypeHelper.Convert<int>(dr[AlarmPretreatmentMeasureItemTable.SortIndexColumnName]),
+                Id = DataTypeHelper.Convert<Guid>(dr[AlarmPetreatmentResultItemTable.IdColumnName]),
+                Text = DataTypeHelper.Convert<string>(dr[AlarmPetreatmentResultItemTable.TextColumnName]),
+                Default = DataTypeHelper.Convert<bool>(dr[AlarmPetreatmentResultItemTable.IsDefaultItemColumnName]),
+                Comment = DataTypeHelper.Convert<string>(dr[AlarmPetreatmentResultItemTable.CommentColumnName]),
+                SortIndex = DataTypeHelper.Convert<int>(dr[AlarmPetreatmentResultItemTable.SortIndexColumnName]),
             };
             return item;
         }
@@ -1464,15 +1464,15 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             var node = new DigitalIOController();
 
-            node.GlobalId = DataTypeHelper.Convert<Guid>(dr[CANTable.NodeGlobalIdColumnName]);
-            node.NodeType = DataTypeHelper.Convert<NodeType>(dr[CANTable.NodeTypeColumnName]);
-            node.IPAddress = DataTypeHelper.Convert<string>(dr[CANTable.IPColumnName]);
-            node.Title = DataTypeHelper.Convert<string>(dr[CANTable.NameColumnName]);
-            node.Code = DataTypeHelper.Convert<string>(dr[CANTable.CodeColumnName]);
+            node.GlobalId = DataTypeHelper.Convert<Guid>(dr[IOControllerTable.NodeGlobalIdColumnName]);
+            node.NodeType = DataTypeHelper.Convert<NodeType>(dr[IOControllerTable.NodeTypeColumnName]);
+            node.IPAddress = DataTypeHelper.Convert<string>(dr[IOControllerTable.IPColumnName]);
+            node.Title = DataTypeHelper.Convert<string>(dr[IOControllerTable.NameColumnName]);
+            node.Code = DataTypeHelper.Convert<string>(dr[IOControllerTable.CodeColumnName]);
 
-            node.CopyDeviceStatus((DeviceStatus)DataTypeHelper.Convert<int>(dr[CANTable.NodeStatusColumnName]));
+            node.CopyDeviceStatus((DeviceStatus)DataTypeHelper.Convert<int>(dr[IOControllerTable.NodeStatusColumnName]));
 
-            var coreId = DataTypeHelper.Convert<Guid?>(dr[CANTable.NodeIdColumnName]);
+            var coreId = DataTypeHelper.Convert<Guid?>(dr[IOControllerTable.NodeIdColumnName]);
             if (!coreId.HasValue)
             {
                 DebugHelper.Write("类型为 {0} 的节点 {1} 没有注册核心系统设备编号", node.NodeType, node.GlobalId);
@@ -1488,7 +1488,7 @@ namespace CYLETOR.Ants.App.Service.Model
                 AddToDeviceDefenceZone(deviceDefenceZones, mainDDZId.Value, node);
             }
 
-            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[CANTable.BoxIdColumnName]);
+            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[IOControllerTable.BoxIdColumnName]);
             if (controlBoxId != null)
             {
                 AddNodeToControlBox(controlBoxId.Value, node);
@@ -1520,15 +1520,15 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             var node = new AudioVideoCodec();
 
-            node.GlobalId = DataTypeHelper.Convert<Guid>(dr[CANTable.NodeGlobalIdColumnName]);
-            node.NodeType = DataTypeHelper.Convert<NodeType>(dr[CANTable.NodeTypeColumnName]);
-            node.IPAddress = DataTypeHelper.Convert<string>(dr[CANTable.IPColumnName]);
-            node.Title = DataTypeHelper.Convert<string>(dr[CANTable.NameColumnName]);
-            node.Code = DataTypeHelper.Convert<string>(dr[CANTable.CodeColumnName]);
+            node.GlobalId = DataTypeHelper.Convert<Guid>(dr[AudioVideoCodecTable.NodeGlobalIdColumnName]);
+            node.NodeType = DataTypeHelper.Convert<NodeType>(dr[AudioVideoCodecTable.NodeTypeColumnName]);
+            node.IPAddress = DataTypeHelper.Convert<string>(dr[AudioVideoCodecTable.IPColumnName]);
+            node.Title = DataTypeHelper.Convert<string>(dr[AudioVideoCodecTable.NameColumnName]);
+            node.Code = DataTypeHelper.Convert<string>(dr[AudioVideoCodecTable.CodeColumnName]);
 
-            node.CopyDeviceStatus((DeviceStatus)DataTypeHelper.Convert<int>(dr[CANTable.NodeStatusColumnName]));
+            node.CopyDeviceStatus((DeviceStatus)DataTypeHelper.Convert<int>(dr[AudioVideoCodecTable.NodeStatusColumnName]));
 
-            var coreId = DataTypeHelper.Convert<Guid?>(dr[CANTable.NodeIdColumnName]);
+            var coreId = DataTypeHelper.Convert<Guid?>(dr[AudioVideoCodecTable.NodeIdColumnName]);
             if (!coreId.HasValue)
             {
                 DebugHelper.Write("类型为 {0} 的节点 {1} 没有注册核心系统设备编号", node.NodeType, node.GlobalId);
@@ -1544,7 +1544,7 @@ namespace CYLETOR.Ants.App.Service.Model
                 AddToDeviceDefenceZone(deviceDefenceZones, mainDDZId.Value, node);
             }
 
-            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[CANTable.BoxIdColumnName]);
+            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[AudioVideoCodecTable.BoxIdColumnName]);
             if (controlBoxId != null)
             {
                 AddNodeToControlBox(controlBoxId.Value, node);
@@ -1650,7 +1650,7 @@ namespace CYLETOR.Ants.App.Service.Model
                 AddToDeviceDefenceZone(deviceDefenceZones, mainDDZId.Value, node);
             }
 
-            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[CANTable.BoxIdColumnName]);
+            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[SwitchTable.BoxIdColumnName]);
             if (controlBoxId != null)
             {
                 AddNodeToControlBox(controlBoxId.Value, node);
@@ -1704,7 +1704,7 @@ namespace CYLETOR.Ants.App.Service.Model
                 AddToDeviceDefenceZone(deviceDefenceZones, mainDDZId.Value, node);
             }
 
-            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[CANTable.BoxIdColumnName]);
+            Guid? controlBoxId = DataTypeHelper.Convert<Guid?>(dr[LightTable.BoxIdColumnName]);
             if (controlBoxId != null)
             {
                 AddNodeToControlBox(controlBoxId.Value, node);
@@ -1881,74 +1881,61 @@ namespace CYLETOR.Ants.App.Service.Model
 
         private void MergeIPNodes()
         {
-            IPNode item;
-
             foreach (var node in computers)
             {
-                item = node;
-                AllIPNodes.Add(item);
-                AllNodes.Add(item);
+                AllIPNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in _CAN_Adapters)
             {
-                item = node;
-                AllIPNodes.Add(item);
-                AllNodes.Add(item);
+                AllIPNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in _ioControllers)
             {
-                item = node;
-                AllIPNodes.Add(item);
-                AllNodes.Add(item);
+                AllIPNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in avCodecs)
             {
-                item = node;
-                AllIPNodes.Add(item);
-                AllNodes.Add(item);
+                AllIPNodes.Add(node);
+                AllNodes.Add(node);
             }
         }
 
         private void MergeIDNodes()
         {
-            IDNode item;
-
             foreach (var node in powerSwitches)
             {
-                item = node;
-                AllIDNodes.Add(item);
-                AllNodes.Add(item);
+                AllIDNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in lights)
             {
-                item = node;
-                AllIDNodes.Add(item);
-                AllNodes.Add(item);
+                AllIDNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in cameras)
             {
-                item = node;
-                AllIDNodes.Add(item);
-                AllNodes.Add(item);
+                AllIDNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in speakers)
             {
-                item = node;
-                AllIDNodes.Add(item);
-                AllNodes.Add(item);
+                AllIDNodes.Add(node);
+                AllNodes.Add(node);
             }
 
             foreach (var node in multiNodeControllers)
             {
-                item = node;
-                AllIDNodes.Add(item);
-                AllNodes.Add(item);
+                AllIDNodes.Add(node);
+                AllNodes.Add(node);
             }
         }
 
@@ -1956,7 +1943,7 @@ namespace CYLETOR.Ants.App.Service.Model
 
         #region 拓扑关系（节点与设防区、开关与用电设备、节点到设备端的数据通路）
 
-        private void AnayseLocationRelations()
+        private void AnalyseLocationRelations()
         {
             DataTable dt = dictionaryDataSet.Tables[NodeLocationRelationTable.TableName];
             foreach (DataRow row in dt.Rows)
@@ -2068,7 +2055,7 @@ namespace CYLETOR.Ants.App.Service.Model
             DataTable dt = dictionaryDataSet.Tables[DepartmentTable.TableName];
             foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingDepartment((DataRow) newRow));
+                items.Add(DatamappingDepartment(newRow));
             }
 
             foreach (var department in items)
@@ -2118,9 +2105,9 @@ namespace CYLETOR.Ants.App.Service.Model
             List<User> items = new List<User>();
             DataTable dt = dictionaryDataSet.Tables[UserTable.TableName];
             bool foundSuperAdmin = false;
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                User user = DatamappingUser((DataRow) newRow);
+                User user = DatamappingUser(newRow);
                 if (user.IsSuperAdmin)
                 {
                     foundSuperAdmin = true;
@@ -2163,9 +2150,9 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             List<Role> items = new List<Role>();
             DataTable dt = dictionaryDataSet.Tables[RoleTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingRole((DataRow) newRow));
+                items.Add(DatamappingRole(newRow));
             }
             return items;
         }
@@ -2185,9 +2172,9 @@ namespace CYLETOR.Ants.App.Service.Model
         {
             List<Module> items = new List<Module>();
             DataTable dt = dictionaryDataSet.Tables[ModuleTable.TableName];
-            foreach (var newRow in dt.Rows)
+            foreach (DataRow newRow in dt.Rows)
             {
-                items.Add(DatamappingModule((DataRow) newRow));
+                items.Add(DatamappingModule(newRow));
             }
             return items;
         }
