@@ -15,11 +15,11 @@ namespace CYLETOR.Ants.App.Service.Model
                 case DefenceZoneStatus.Alarm:
                     return current & unchecked((DefenceZoneStatus)(~(1 << DisalarmBit)));
                 case DefenceZoneStatus.Disalarm:
-                    return current | DefenceZoneStatus.Normal;
+                    return current | (DefenceZoneStatus)(1 << DisalarmBit);
                 case DefenceZoneStatus.NotInTesting:
                     return current & unchecked((DefenceZoneStatus)(~(1 << TestingBit)));
                 case DefenceZoneStatus.InTesting:
-                    return current | DefenceZoneStatus.Disalarm;
+                    return current | (DefenceZoneStatus)(1 << TestingBit);
                 default:
                     return current;
             }
@@ -32,11 +32,11 @@ namespace CYLETOR.Ants.App.Service.Model
                 case DefenceZoneStatus.Normal:
                     return current;
                 case DefenceZoneStatus.Alarm:
-                    return current | DefenceZoneStatus.Normal;
+                    return current | (DefenceZoneStatus)(1 << DisalarmBit);
                 case DefenceZoneStatus.Disalarm:
                     return current & unchecked((DefenceZoneStatus)(~(1 << DisalarmBit)));
                 case DefenceZoneStatus.NotInTesting:
-                    return current | DefenceZoneStatus.Disalarm;
+                    return current | (DefenceZoneStatus)(1 << TestingBit);
                 case DefenceZoneStatus.InTesting:
                     return current & unchecked((DefenceZoneStatus)(~(1 << TestingBit)));
                 default:
@@ -47,8 +47,8 @@ namespace CYLETOR.Ants.App.Service.Model
         public static bool InStatus(DefenceZoneStatus current, DefenceZoneStatus status)
         {
             bool isNormal = true;
-            bool isDisalarm = ((current & DefenceZoneStatus.Normal) != 0);
-            bool isTesting = ((current & DefenceZoneStatus.Disalarm) != 0);
+            bool isDisalarm = ((current & (DefenceZoneStatus)(1 << DisalarmBit)) != 0);
+            bool isTesting = ((current & (DefenceZoneStatus)(1 << TestingBit)) != 0);
 
             if (isDisalarm || isTesting)
                 isNormal = false;

@@ -11,19 +11,19 @@ namespace CYLETOR.Ants.App.Service.Model
             switch (status)
             {
                 case DeviceStatus.Unknown:
-                    return (current | DeviceStatus.Unknown);
+                    return (current | (DeviceStatus)(1 << KnownBit));
 
                 case DeviceStatus.Normal:
-                    return (current & ~DeviceStatus.Normal);
+                    return (current & ~(DeviceStatus)(1 << MulFunctionBit));
 
                 case DeviceStatus.Abnormal:
-                    return (current | DeviceStatus.Normal);
+                    return (current | (DeviceStatus)(1 << MulFunctionBit));
 
                 case DeviceStatus.Enable:
-                    return (current & ~DeviceStatus.Abnormal);
+                    return (current & ~(DeviceStatus)(1 << DisarmBit));
 
                 case DeviceStatus.Disable:
-                    return (current | DeviceStatus.Abnormal);
+                    return (current | (DeviceStatus)(1 << DisarmBit));
             }
             return current;
         }
@@ -33,51 +33,47 @@ namespace CYLETOR.Ants.App.Service.Model
             switch (status)
             {
                 case DeviceStatus.Unknown:
-                    return (current & ~DeviceStatus.Unknown);
+                    return (current & ~(DeviceStatus)(1 << KnownBit));
 
                 case DeviceStatus.Normal:
-                    return (current | DeviceStatus.Normal);
+                    return (current | (DeviceStatus)(1 << MulFunctionBit));
 
                 case DeviceStatus.Abnormal:
-                    return (current & ~DeviceStatus.Normal);
+                    return (current & ~(DeviceStatus)(1 << MulFunctionBit));
 
                 case DeviceStatus.Enable:
-                    return (current | DeviceStatus.Abnormal);
+                    return (current | (DeviceStatus)(1 << DisarmBit));
 
                 case DeviceStatus.Disable:
-                    return (current & ~DeviceStatus.Abnormal);
+                    return (current & ~(DeviceStatus)(1 << DisarmBit));
             }
             return current;
         }
 
         public static bool InStatus(DeviceStatus current, DeviceStatus status)
         {
-            bool flag = (current & DeviceStatus.Unknown) != 0;
-            bool flag2 = (current & DeviceStatus.Normal) != 0;
-            if (flag2)
+            bool isUnknown = (current & (DeviceStatus)(1 << KnownBit)) != 0;
+            bool isMalfunction = (current & (DeviceStatus)(1 << MulFunctionBit)) != 0;
+            if (isMalfunction)
             {
-                flag = false;
+                isUnknown = false;
             }
             switch (status)
             {
                 case DeviceStatus.Unknown:
-                    return flag;
+                    return isUnknown;
 
                 case DeviceStatus.Normal:
-                    if (!flag)
-                    {
-                        return !flag2;
-                    }
-                    return !flag;
+                    return !isUnknown && !isMalfunction;
 
                 case DeviceStatus.Abnormal:
-                    return flag2;
+                    return isMalfunction;
 
                 case DeviceStatus.Enable:
-                    return ((current & DeviceStatus.Abnormal) == 0);
+                    return ((current & (DeviceStatus)(1 << DisarmBit)) == 0);
 
                 case DeviceStatus.Disable:
-                    return ((current & DeviceStatus.Abnormal) != 0);
+                    return ((current & (DeviceStatus)(1 << DisarmBit)) != 0);
             }
             return false;
         }
