@@ -41,11 +41,11 @@ namespace CYLETOR.Ants.App.Service.Model
         public void Change(NetworkViewFromClient status)
         {
             Change(status, 
-                "VideoServerDeviceName",
-                "AppDBServerDeviceName", 
-                "AppDataProviderDeviceName",
-                "AppServer",
-                "CoreServerDeviceName");
+                NetworkViewFromClient.VideoServerDeviceName,
+                NetworkViewFromClient.AppDatabaseServerDeviceName, 
+                NetworkViewFromClient.AppDataProviderDeviceName,
+                NetworkViewFromClient.AppServerDeviceName,
+                NetworkViewFromClient.CoreServerDeviceName);
         }
 
         public void Change(NetworkViewFromClient status, params string[] devices)
@@ -55,14 +55,14 @@ namespace CYLETOR.Ants.App.Service.Model
             {
                 switch (item)
                 {
-                    case "AppServer":
+                    case NetworkViewFromClient.AppServerDeviceName:
                         if (currentStatus.AppServer != status.AppServer)
                         {
                             isChanged = true;
                             currentStatus.AppServer = status.AppServer;
                         }
                         break;
-                    case "AppDBServerDeviceName":
+                    case NetworkViewFromClient.AppDatabaseServerDeviceName:
                         if (currentStatus.AppDatabaseServer != status.AppDatabaseServer)
                         {
                             isChanged = true;
@@ -70,21 +70,21 @@ namespace CYLETOR.Ants.App.Service.Model
                             currentStatus.AppDatabaseServer = status.AppDatabaseServer;
                         }
                         break;
-                    case "AppDataProviderDeviceName":
+                    case NetworkViewFromClient.AppDataProviderDeviceName:
                         if (currentStatus.AppDataProvider != status.AppDataProvider)
                         {
                             isChanged = true;
                             currentStatus.AppDataProvider = status.AppDataProvider;
                         }
                         break;
-                    case "CoreServerDeviceName":
+                    case NetworkViewFromClient.CoreServerDeviceName:
                         if (currentStatus.CoreServer != status.CoreServer)
                         {
                             isChanged = true;
                             currentStatus.CoreServer = status.CoreServer;
                         }
                         break;
-                    case "VideoServerDeviceName":
+                    case NetworkViewFromClient.VideoServerDeviceName:
                         if (currentStatus.VideoServer != status.VideoServer)
                         {
                             isChanged = true;
