@@ -171,9 +171,6 @@ namespace CYLETOR.Ants.App.Model
                         throw exception;
                 }
             }
-            finally
-            {
-            }
             return returnValue;
         }
 

@@ -54,25 +54,17 @@ namespace CYLETOR.Ants.App.Model
         ///  <param name="activeMethod">调度器调用的连接监测方法</param>
         public static Channel AddClientChannel(string key, Object proxy, string contextKey, ClientChannelEvents reconnecthandler, string activateMethodName, GetParamsCallback activeMethodParamsCallback)
         {
-            Proxy proxyChannel = null;
-            
-            try
+            Proxy proxyChannel = new Proxy(proxy, contextKey, reconnecthandler);
+            //采用重连方式
+       
+            // 移除代理之前已经被使用的代理
+            if (Contains(key))
             {
-                proxyChannel = new Proxy(proxy, contextKey, reconnecthandler);
-                //采用重连方式
-           
-                // 移除代理之前已经被使用的代理
-                if (Contains(key))
-                {
-                    Remove(key);
-                }
-                Client.AddChannel(key, proxyChannel, activateMethodName, detectingIntervalTime, activeMethodParamsCallback);
+                Remove(key);
+            }
+            Client.AddChannel(key, proxyChannel, activateMethodName, detectingIntervalTime, activeMethodParamsCallback);
 
-                return proxyChannel;
-            }
-            finally
-            {
-            }
+            return proxyChannel;
         }
 
         ///  <summary>

@@ -33,26 +33,19 @@ namespace CYLETOR.Ants.App.Model
         /// <param name="clientKey">客户端标识</param>
         public static void Remove(string clientKey)
         {
-            try
+            // Contains(ref) lowercases clientKey in place, so the indexing below uses the same
+            // key form that Add stored.
+            if (Contains(ref clientKey))
             {
-                // Contains(ref) lowercases clientKey in place, so the indexing below uses the same
-                // key form that Add stored.
-                if (Contains(ref clientKey))
+                // The channel keys are fetched as a list, and each is removed through
+                // ChannelsManagement before the client entry itself is dropped; an
+                // unregistered client leaves the registry unchanged.
+                List<string> channelKeys = clientChannels[clientKey].GetChannleKeys();
+                foreach (string channelKey in channelKeys)
                 {
-                    // The channel keys are fetched as a list, and each is removed through
-                    // ChannelsManagement before the client entry itself is dropped; an
-                    // unregistered client leaves the registry unchanged.
-                    List<string> channelKeys = clientChannels[clientKey].GetChannleKeys();
-                    foreach (string channelKey in channelKeys)
-                    {
-                        clientChannels[clientKey].Remove(channelKey);
-                    }
-                    clientChannels.Remove(clientKey);
+                    clientChannels[clientKey].Remove(channelKey);
                 }
-            }
-            finally
-            {
-
+                clientChannels.Remove(clientKey);
             }
         }
         /// <summary>
@@ -63,21 +56,14 @@ namespace CYLETOR.Ants.App.Model
         /// <returns>成功返回1，失败返回0</returns>
         public static int Remove(string clientKey, string channelKey)
         {
-            try
+            // The result reflects only whether the client is registered: 1 once the client
+            // exists, whatever the channel key, and 0 when the client is unknown.
+            if (Contains(ref clientKey))
             {
-                // The result reflects only whether the client is registered: 1 once the client
-                // exists, whatever the channel key, and 0 when the client is unknown.
-                if (Contains(ref clientKey))
-                {
-                    clientChannels[clientKey].Remove(channelKey);
-                    return 1;
-                }
-                return 0;
+                clientChannels[clientKey].Remove(channelKey);
+                return 1;
             }
-            finally
-            {
-
-            }
+            return 0;
         }
         /// <summary>
         /// 与指定客户端的指定通道断开连接
@@ -104,26 +90,19 @@ namespace CYLETOR.Ants.App.Model
         public static int Close(string clientKey)
         {
             int count = 0;
-            try
+            // The count is taken before closing. A client with three channel keys returns 3
+            // and is then removed from the registry, and an unknown client returns 0.
+            if (Contains(ref clientKey))
             {
-                // The count is taken before closing. A client with three channel keys returns 3
-                // and is then removed from the registry, and an unknown client returns 0.
-                if (Contains(ref clientKey))
+                List<string> channelKeys = clientChannels[clientKey].GetChannleKeys();
+                count = channelKeys.Count;
+                foreach (string channelKey in channelKeys)
                 {
-                    List<string> channelKeys = clientChannels[clientKey].GetChannleKeys();
-                    count = channelKeys.Count;
-                    foreach (string channelKey in channelKeys)
-                    {
-                        clientChannels[clientKey].Close(channelKey);
-                    }
-                    clientChannels.Remove(clientKey);
+                    clientChannels[clientKey].Close(channelKey);
                 }
-                return count;
+                clientChannels.Remove(clientKey);
             }
-            finally
-            {
-
-            }
+            return count;
         }
         /// <summary>
         /// 处理通道类的通道的清空事件
@@ -150,33 +129,26 @@ namespace CYLETOR.Ants.App.Model
         /// <returns></returns>
         public static Channel Add(string clientKey, string channelKey, ICommunicationObject context, string contextKey, object callbackInstance, string activateMethodName, GetParamsCallback activeMethodParamsCallback)
         {
-            try
+            ChannelsManagement channelManagement = null;
+            // An existing entry is reused, so channels added later for the same client collect
+            // in one ChannelsManagement; a new entry is subscribed to AllChannelRemoved before
+            // it is stored under the already lowercased key.
+            if (Contains(ref clientKey))
             {
-                ChannelsManagement channelManagement = null;
-                // An existing entry is reused, so channels added later for the same client collect
-                // in one ChannelsManagement; a new entry is subscribed to AllChannelRemoved before
-                // it is stored under the already lowercased key.
-                if (Contains(ref clientKey))
-                {
-                    channelManagement = Get(clientKey);
-                }
-                else
-                {
-                    channelManagement = new ChannelsManagement(clientKey);
-                    channelManagement.AllChannelRemoved += channelEvent_AllChannelRemoved;
-                    clientChannels.Add(clientKey, channelManagement);
-                }
-                // Each call wraps the callback instance, communication object and context key in a
-                // new Channel and registers it under channelKey with the activation method name
-                // and parameter callback; that same Channel is returned.
-                Channel callback = new Channel(callbackInstance, context, contextKey);
-                channelManagement.AddChannel(channelKey, callback, activateMethodName, activeMethodParamsCallback);
-                return callback;
+                channelManagement = Get(clientKey);
             }
-            finally
+            else
             {
-
+                channelManagement = new ChannelsManagement(clientKey);
+                channelManagement.AllChannelRemoved += channelEvent_AllChannelRemoved;
+                clientChannels.Add(clientKey, channelManagement);
             }
+            // Each call wraps the callback instance, communication object and context key in a
+            // new Channel and registers it under channelKey with the activation method name
+            // and parameter callback; that same Channel is returned.
+            Channel callback = new Channel(callbackInstance, context, contextKey);
+            channelManagement.AddChannel(channelKey, callback, activateMethodName, activeMethodParamsCallback);
+            return callback;
 
         }
         /// <summary>
