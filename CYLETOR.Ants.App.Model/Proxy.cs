@@ -228,13 +228,13 @@ namespace CYLETOR.Ants.App.Model
             if (proxyTimer == null)
             {
                 TimerCallback tc = new TimerCallback(OnEventProxyTimer);
-                proxyTimer = new Timer(tc, null, -1, -1);
+                proxyTimer = new Timer(tc, null, Timeout.Infinite, Timeout.Infinite);
             }
             if (newStatus == ChannelStatus.Offline)
             {
                 PauseChannelActivator();
                 //启动断线重连
-                if (reconnect) this.proxyTimer.Change(reconnectIntervalTime, -1);
+                if (reconnect) this.proxyTimer.Change(reconnectIntervalTime, Timeout.Infinite);
             }
             else if (newStatus == ChannelStatus.Online)
             {
@@ -250,7 +250,7 @@ namespace CYLETOR.Ants.App.Model
         /// </summary>
         public void CancelReconnect()
         {
-            if (proxyTimer != null) proxyTimer.Change(-1, -1);
+            if (proxyTimer != null) proxyTimer.Change(Timeout.Infinite, Timeout.Infinite);
             reconnectCanceled = true;
         }
         /// <summary>
@@ -288,7 +288,7 @@ namespace CYLETOR.Ants.App.Model
         /// </summary>
         public void PauseProxyReconnectTimer()
         {
-            if (proxyTimer != null) proxyTimer.Change(-1, -1);
+            if (proxyTimer != null) proxyTimer.Change(Timeout.Infinite, Timeout.Infinite);
         }
         /// <summary>
         /// 完全停止定时器
@@ -296,7 +296,7 @@ namespace CYLETOR.Ants.App.Model
         public void StopProxyReconnectTimer()
         {
             if (proxyTimer == null) return;
-            proxyTimer.Change(-1, -1);
+            proxyTimer.Change(Timeout.Infinite, Timeout.Infinite);
             proxyTimer.Dispose();
             proxyTimer = null;
         }
@@ -308,9 +308,9 @@ namespace CYLETOR.Ants.App.Model
             if (proxyTimer == null)
             {
                 TimerCallback tc = OnEventProxyTimer;
-                proxyTimer = new Timer(tc, null, -1, -1);
+                proxyTimer = new Timer(tc, null, Timeout.Infinite, Timeout.Infinite);
             }
-            proxyTimer.Change(reconnectIntervalTime, -1);
+            proxyTimer.Change(reconnectIntervalTime, Timeout.Infinite);
         }
         #endregion
     }
