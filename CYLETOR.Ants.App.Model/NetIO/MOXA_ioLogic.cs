@@ -122,13 +122,13 @@ namespace CYLETOR.Ants.App.Model.NetIO
         public Port[] Open(params Port[] ports)
         {
             //logic Module : 0
-            byte bStartPort = (byte)0;
+            byte bStartPort = 0;
             //logic Module : 1
-            byte bPortCount = (byte)1;
+            byte bPortCount = 1;
             //打开某个灯/蜂鸣器
-            uint dwSetDOValue = (uint)(1);
+            uint dwSetDOValue = 1;
 
-            int test;
+            int iRet;
 
             List<Port> lstResult = new List<Port>();
             foreach (Port port in ports)
@@ -144,8 +144,8 @@ namespace CYLETOR.Ants.App.Model.NetIO
                 else
                 {
                     bStartPort = (byte)port.Number;
-                    test = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
-                    if (test == (int)MXIO_ERROR.MXIO_OK)
+                    iRet = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
+                    if (iRet == (int)MXIO_ERROR.MXIO_OK)
                         CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Writes Set Ch{0} value = ON success.", bStartPort);
                     else
                     {
@@ -164,13 +164,13 @@ namespace CYLETOR.Ants.App.Model.NetIO
         public int[] Open(params int[] ports)
         {
             //logic Module : 0
-            byte bStartPort = (byte)0;
+            byte bStartPort = 0;
             //logic Module : 1
-            byte bPortCount = (byte)1;
+            byte bPortCount = 1;
             //打开某个灯/蜂鸣器
-            uint dwSetDOValue = (uint)(1);
+            uint dwSetDOValue = 1;
 
-            int test;
+            int iRet;
 
             List<int> lstResult = new List<int>();
             foreach (int port in ports)
@@ -180,8 +180,8 @@ namespace CYLETOR.Ants.App.Model.NetIO
                 else
                 {
                     bStartPort = (byte)port;
-                    test = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
-                    if (test == (int)MXIO_ERROR.MXIO_OK)
+                    iRet = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
+                    if (iRet == (int)MXIO_ERROR.MXIO_OK)
                         CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Writes Set Ch{0} value = ON success.", bStartPort);
                     else
                         lstResult.Add(port);
@@ -207,13 +207,13 @@ namespace CYLETOR.Ants.App.Model.NetIO
         public Port[] Close(params Port[] ports)
         {
             //logic Module : 0
-            byte bStartPort = (byte)0;
+            byte bStartPort = 0;
             //logic Module : 1
-            byte bPortCount = (byte)1;
+            byte bPortCount = 1;
             //关闭某个灯/蜂鸣器
-            uint dwSetDOValue = (uint)(0);
+            uint dwSetDOValue = 0;
 
-            int test;
+            int iRet;
 
             List<Port> lstResult = new List<Port>();
             foreach (Port port in ports)
@@ -223,8 +223,8 @@ namespace CYLETOR.Ants.App.Model.NetIO
                 else
                 {
                     bStartPort = (byte)port.Number;
-                    test = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
-                    if (test == (int)MXIO_ERROR.MXIO_OK)
+                    iRet = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
+                    if (iRet == (int)MXIO_ERROR.MXIO_OK)
                         CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Writes Set Ch{0} value = OFF success.", bStartPort);
                     else
                         lstResult.Add(port);
@@ -241,13 +241,13 @@ namespace CYLETOR.Ants.App.Model.NetIO
         public int[] Close(params int[] ports)
         {
             //logic Module : 0
-            byte bStartPort = (byte)0;
+            byte bStartPort = 0;
             //logic Module : 1
-            byte bPortCount = (byte)1;
+            byte bPortCount = 1;
             //关闭某个灯/蜂鸣器
-            uint dwSetDOValue = (uint)(0);
+            uint dwSetDOValue = 0;
             
-            int test;
+            int iRet;
 
             List<int> lstResult = new List<int>();
             foreach (int port in ports)
@@ -257,8 +257,8 @@ namespace CYLETOR.Ants.App.Model.NetIO
                 else
                 {
                 bStartPort = (byte)port;
-                test = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
-                    if (test == (int)MXIO_ERROR.MXIO_OK)
+                iRet = OpenOrClosePort(bStartPort, bPortCount, dwSetDOValue);
+                    if (iRet == (int)MXIO_ERROR.MXIO_OK)
                         CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Writes Set Ch{0} value = OFF success.", bStartPort);
                     else
                         lstResult.Add(port);
@@ -275,20 +275,19 @@ namespace CYLETOR.Ants.App.Model.NetIO
 
         /// <summary>
         /// Reads all eight output states in one call and copies each port's state onto it. The same
-        /// array is returned, updated in place. Here bStartPort holds the channel count, 8, and
-        /// bPortCount the first channel, 0, as the decoding loop below shows.
+        /// array is returned, updated in place.
         /// </summary>
         public Port[] CheckPort(params Port[] ports)
         {
             // An empty request returns at once, without touching the device.
             if (ports.Length == 0) return ports;
 
-            byte bStartPort = 8;
+            byte bPortCount = 8;
             //logic Module : 0
-            byte bPortCount = 0;
+            byte bStartPort = 0;
             uint[] dwValue = new uint[1];
             //DO: Digital Output
-            int iRet = MXIOSDK.DO_Reads(ConnectionHandle, 0, bPortCount, bStartPort, dwValue);
+            int iRet = MXIOSDK.DO_Reads(ConnectionHandle, 0, bStartPort, bPortCount, dwValue);
             CheckErr(iRet, "DO_Reads", ref ConnectionHandle);
 
             //如果是已经连接了却通信失败(Socket closed)，尝试重新连接，成功则重新通信
@@ -296,20 +295,20 @@ namespace CYLETOR.Ants.App.Model.NetIO
             {
                 if (Connect())//如果重新连接成功，尝试再次通信
                 {
-                    iRet = MXIOSDK.DO_Reads(ConnectionHandle, 0, bPortCount, bStartPort, dwValue);
+                    iRet = MXIOSDK.DO_Reads(ConnectionHandle, 0, bStartPort, bPortCount, dwValue);
                     CheckErr(iRet, "DO_Reads", ref ConnectionHandle);
                 }
             }
 
             if (iRet == (int)MXIO_ERROR.MXIO_OK)
             {
-                // Bit j of the read value is channel j: a value of 0x05 marks channels 0 and 2
+                // Bit i of the read value is channel i: a value of 0x05 marks channels 0 and 2
                 // On and the other six Off. A port number outside 0 to 7 throws
                 // IndexOutOfRangeException when its state is looked up.
-                PortStatus[] portInfo = new PortStatus[bStartPort];
-                CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Reads Get Ch{0}~ch{1} DO Direction DO Mode value success.", bPortCount, bPortCount + bStartPort - 1);
-                for (int i = 0, j = 0; i < bStartPort; i++, j++)
-                    portInfo[i + bPortCount] = (((dwValue[0] & (0x01 << j)) == 0) ? PortStatus.Off : PortStatus.On);
+                PortStatus[] portInfo = new PortStatus[bPortCount];
+                CYLETOR.Ants.App.Helper.DebugHelper.Write("ioLogic:DO_Reads Get Ch{0}~ch{1} DO Direction DO Mode value success.", bStartPort, bStartPort + bPortCount - 1);
+                for (int i = 0; i < bPortCount; i++)
+                    portInfo[i + bStartPort] = (((dwValue[0] & (0x01 << i)) == 0) ? PortStatus.Off : PortStatus.On);
                 foreach (Port p in ports)
                     p.Staus = portInfo[p.Number];
             }
