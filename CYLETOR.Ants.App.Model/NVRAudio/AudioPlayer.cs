@@ -174,17 +174,17 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
                     return false;
                 }
 
-                char[] temp1 = new char[99];
-                char[] temp2 = new char[16];
+                char[] nameBuffer = new char[99];
+                char[] ipBuffer = new char[16];
                 string ip, name; int fristWrongCharLoc=0;
                 for (int i = 0; i < hasDeviceCount; i++)
                 {
-                    VerintSDK.VAPA_GetDeviceInfo(szAllAudioPlayers[i], temp1, 99, temp2, 16);
-                    name = new string(temp1);
+                    VerintSDK.VAPA_GetDeviceInfo(szAllAudioPlayers[i], nameBuffer, nameBuffer.Length, ipBuffer, ipBuffer.Length);
+                    name = new string(nameBuffer);
                     fristWrongCharLoc = name.IndexOf('\0');                    
                     name = name.Substring(0, fristWrongCharLoc);
 
-                    ip  = new string(temp2);
+                    ip  = new string(ipBuffer);
                     fristWrongCharLoc  = ip.IndexOf('\0');
                     ip  = ip.Substring(0, fristWrongCharLoc);
                     AudioDeviceInfo deviceInfo = new AudioDeviceInfo(name, ip, szAllAudioPlayers[i]);
@@ -245,12 +245,12 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
                 //等待某些设备关闭
                 Thread.Sleep(3000);
 
-                foreach (var temp in previousAudioPlayers)
+                foreach (var device in previousAudioPlayers)
                 {
-                    blnRes = VerintSDK.VAPA_UnselectDevice(temp.DeviceHandle);
+                    blnRes = VerintSDK.VAPA_UnselectDevice(device.DeviceHandle);
                     if (!blnRes)
                     {
-                        DebugHelper.Write("移出喊话设备 {0} 失败", temp.DeviceName);
+                        DebugHelper.Write("移出喊话设备 {0} 失败", device.DeviceName);
                         return blnRes;
                     }
                 }                
@@ -330,27 +330,27 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
                 XmlDocument objXmlDocument = new XmlDocument();
                 objXmlDocument.XmlResolver = null;
                 objXmlDocument.Load(PlayerConfigurationUrl);
-                XmlElement objDocumentElement1 = objXmlDocument.DocumentElement;
+                XmlElement objDocumentElement = objXmlDocument.DocumentElement;
                 IPAddress address = null;
                 string type;
                 int io;
                 Loudspeaker speaker;
-                foreach (XmlElement objXmlNode1 in objDocumentElement1.ChildNodes)
+                foreach (XmlElement objSpeakerNode in objDocumentElement.ChildNodes)
                 {
-                    if (objXmlNode1.Name == "Speaker")
+                    if (objSpeakerNode.Name == "Speaker")
                     {
                         speaker = new Loudspeaker();
-                        if (IPAddress.TryParse(objXmlNode1.Attributes["ip"].Value, out address))
+                        if (IPAddress.TryParse(objSpeakerNode.Attributes["ip"].Value, out address))
                         {
                             speaker.IPAddr = address;
-                            foreach (XmlElement objXmlNode2 in objXmlNode1.ChildNodes)
+                            foreach (XmlElement objSwitchNode in objSpeakerNode.ChildNodes)
                             {
-                                if (objXmlNode2.Name == "PowerSwitch")
+                                if (objSwitchNode.Name == "PowerSwitch")
                                 {
-                                    type = objXmlNode2.Attributes["type"].Value;
-                                    if (IPAddress.TryParse(objXmlNode2.Attributes["ip"].Value, out address))
+                                    type = objSwitchNode.Attributes["type"].Value;
+                                    if (IPAddress.TryParse(objSwitchNode.Attributes["ip"].Value, out address))
                                     {
-                                        if (int.TryParse(objXmlNode2.Attributes["io"].Value, out io))
+                                        if (int.TryParse(objSwitchNode.Attributes["io"].Value, out io))
                                         {
                                             speaker.PowerSwitch = new PowerSwitch(type, address, io);
                                         }
@@ -409,57 +409,57 @@ namespace CYLETOR.Ants.App.Model.NVRAudio
         private void TurnOn( out string errorMsg )
         {
             errorMsg = string.Empty;
-            foreach (var temp in previousAudioPlayers)//循环设备，操作开关
+            foreach (var device in previousAudioPlayers)//循环设备，操作开关
             {
-                if (temp.HasPowerSwitch())
+                if (device.HasPowerSwitch())
                 {
-                    var io = NetIOFactory.GetNetIO(temp.PowerSwitch.ProductType, temp.PowerSwitch.IPAddr);
+                    var io = NetIOFactory.GetNetIO(device.PowerSwitch.ProductType, device.PowerSwitch.IPAddr);
                     if (io.Connect())
                     {
-                        int[] errorSwitchList = io.Open(temp.PowerSwitch.IONumber);
+                        int[] errorSwitchList = io.Open(device.PowerSwitch.IONumber);
                         if (!DataTypeHelper.IsListNullOrEmpty(errorSwitchList))
                         {
-                            errorMsg += "打开电源开关失败。IP:" + temp.PowerSwitch.IPAddr.ToString() + " IO:" + errorSwitchList[0].ToString() + "。\r\n";
+                            errorMsg += "打开电源开关失败。IP:" + device.PowerSwitch.IPAddr.ToString() + " IO:" + errorSwitchList[0].ToString() + "。\r\n";
                         }
                         else
                         {
-                            DebugHelper.Write("打开电源开关：{0}-{1}-{2}", temp.PowerSwitch.ProductType, temp.PowerSwitch.IPAddr, temp.PowerSwitch.IONumber);
+                            DebugHelper.Write("打开电源开关：{0}-{1}-{2}", device.PowerSwitch.ProductType, device.PowerSwitch.IPAddr, device.PowerSwitch.IONumber);
                         }
                     }
                     else
                     {
-                        errorMsg += "连接电源开关失败。IP:" + temp.PowerSwitch.IPAddr.ToString() + "。\r\n";
+                        errorMsg += "连接电源开关失败。IP:" + device.PowerSwitch.IPAddr.ToString() + "。\r\n";
                     }
                 }
                 else
                 {
-                    DebugHelper.Write("喇叭 {0} 没有配置电源关系", temp.IP);
+                    DebugHelper.Write("喇叭 {0} 没有配置电源关系", device.IP);
                 }
             }
         }
         private void TurnOff(out string errorMsg)
         {
             errorMsg = string.Empty;
-            foreach (var temp in previousAudioPlayers)//循环设备，操作开关
+            foreach (var device in previousAudioPlayers)//循环设备，操作开关
             {
-                if (temp.HasPowerSwitch())
+                if (device.HasPowerSwitch())
                 {
-                    var io = NetIOFactory.GetNetIO(temp.PowerSwitch.ProductType, temp.PowerSwitch.IPAddr);
+                    var io = NetIOFactory.GetNetIO(device.PowerSwitch.ProductType, device.PowerSwitch.IPAddr);
                     if (io.Connect())
                     {
-                        int[] errorSwitchList = io.Close(temp.PowerSwitch.IONumber);
+                        int[] errorSwitchList = io.Close(device.PowerSwitch.IONumber);
                         if (!DataTypeHelper.IsListNullOrEmpty(errorSwitchList))
                         {
-                            errorMsg += "关闭电源开关失败。IP:" + temp.PowerSwitch.IPAddr.ToString() + " IO:" + errorSwitchList[0].ToString() + "。\r\n";
+                            errorMsg += "关闭电源开关失败。IP:" + device.PowerSwitch.IPAddr.ToString() + " IO:" + errorSwitchList[0].ToString() + "。\r\n";
                         }
                         else
                         {
-                            DebugHelper.Write("关闭电源开关：{0}-{1}-{2}", temp.PowerSwitch.ProductType, temp.PowerSwitch.IPAddr, temp.PowerSwitch.IONumber);
+                            DebugHelper.Write("关闭电源开关：{0}-{1}-{2}", device.PowerSwitch.ProductType, device.PowerSwitch.IPAddr, device.PowerSwitch.IONumber);
                         }
                     }
                     else
                     {
-                        errorMsg += "关闭电源开关失败。IP:" + temp.PowerSwitch.IPAddr.ToString() + "。\r\n";
+                        errorMsg += "关闭电源开关失败。IP:" + device.PowerSwitch.IPAddr.ToString() + "。\r\n";
                     }
                 }
             }
